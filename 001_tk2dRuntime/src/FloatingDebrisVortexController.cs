@@ -1,0 +1,23 @@
+using UnityEngine;
+
+public class FloatingDebrisVortexController : FloatingDebrisController 
+{
+	public Vector3 angularVelocity;  //sent from force volume
+	private Transform parentTransform;
+	
+	void Start()
+	{
+		parentTransform = transform.parent;
+		if(!parentTransform)
+		{
+			Debug.LogError("FloatingDebrisVortexController requires a parent transform.");
+		}
+		
+		rigidbody.inertiaTensor = parentTransform.position;
+	}
+
+	void FixedUpdate() 
+	{
+		float umi = Vector3.Dot(rigidbody.velocity, parentTransform.localRotation.eulerAngles);
+	}
+}

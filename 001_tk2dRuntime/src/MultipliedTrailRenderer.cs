@@ -1,0 +1,88 @@
+using UnityEngine;
+
+/**
+ * Multi-setting trail renderer.
+ */
+[RequireComponent(typeof(TrailRenderer))]
+public class MultipliedTrailRenderer : GameScript {
+	
+	// Name of the global variable to check for multiplier values.
+	private const string MULTIPLIER_NAME = "multiplier";
+	
+	/**
+	 * Available settings for the trail renderer.
+	 */
+	[System.Serializable]
+	public class TrailSettings {
+		public bool Autodestruct;
+		public bool CastShadows = true;
+		public Color[] Colors = new Color[5] { Color.white, Color.white, Color.white, Color.white, Color.white };
+		public float EndWidth = 1f;
+		public Transform LightProbeAnchor;
+		public Material[] Materials = new Material[1];
+		public float MinVertexDistance = 0.1f;
+		public int MinMultiplierValue;
+		public bool ReceiveShadows = true;
+		public float StartWidth = 1f;
+		public float Time = 5f;
+		public bool UseLightProbes;
+	}
+	
+	/**
+	 * A collection of settings for the trail renderer. Multiple settings can be useful
+	 * when you'd like to change the trail's settings when a player's multiplier changes.
+	 */
+	[SerializeField] public TrailSettings[] Settings;
+	
+	// The currently active setting.
+	[SerializeField] public TrailSettings activeSetting;
+	
+	// The trail renderer component.
+	[SerializeField] private TrailRenderer trail;
+	
+	void Awake()
+	{
+		trail = gameObject.GetComponent<TrailRenderer>();
+		
+		//  If we couldn't find a trail component, log an error.
+		if (trail == null)
+		{
+			Debug.LogError("No TrailRenderer component found on " + gameObject.name);
+		}
+	}
+	
+	// Check multiplier and switch trail settings if necessary.
+	void Update()
+	{
+		if (!GlobalVars.Exists(MULTIPLIER_NAME))
+		{
+			Debug.LogWarning("No GlobalVar found with name: multiplier");
+			return;
+		}
+		TrailSettings currentSetting = activeSetting;
+		int multiplier = (int)GlobalVars.GetVariable(MULTIPLIER_NAME);
+		
+		foreach (TrailSettings setting in Settings)
+		{
+			if (setting == null) continue;
+			if (setting.MinMultiplierValue >= multiplier &&
+				setting.MinMultiplierValue > currentSetting.MinMultiplierValue)
+			{
+				currentSetting = setting;
+			}
+		}
+		
+		if (currentSetting != activeSetting)
+		{
+			trail.autodestruct = currentSetting.Autodestruct;
+			trail.castShadows = currentSetting.CastShadows;
+			trail.endWidth = currentSetting.EndWidth;
+			trail.lightProbeAnchor = currentSetting.LightProbeAnchor;
+			trail.materials = currentSetting.Materials;
+			trail.receiveShadows = currentSetting.ReceiveShadows;
+			trail.startWidth = currentSetting.StartWidth;
+			trail.time = currentSetting.Time;
+			trail.useLightProbes = currentSetting.UseLightProbes;
+		}
+	}
+}

@@ -1,0 +1,17 @@
+using UnityEngine;
+
+[System.Serializable]
+public class ProjectorRotateFullscreen : MonoBehaviour
+{
+	public Projector projector;
+
+	public virtual void Start ()
+	{
+		this.projector = (Projector) GetComponent(typeof(Projector));
+	}
+
+	public virtual void Update ()
+	{
+		projector.material.SetTexture("_MainTex", SmartWaterBrain.causticsTexture);
+	}
+}
