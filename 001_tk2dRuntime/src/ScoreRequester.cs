@@ -15,7 +15,7 @@ public class ScoreRequester : MonoBehaviour
 	
 	private const string API_KEY = "YOUR_SCOREOID_API_KEY";
 	private const string GAME_ID = "YOUR_SCOREOID_GAME_ID";
-	private const string CIPHER_KEY = "YOUR_CIPHER_KEY";
+	private const string CIPHER_KEY = "YOUR_KEY";
 	
 	public const bool USE_ENCRYPTION = true;
 	
