@@ -79,13 +79,14 @@ namespace UnityEngine
 
 		public static int ScreenHeight { get; set; } = 1080;
 
-		// Where the PlayerPrefs file lives.
+		// Where the PlayerPrefs file lives; the folder is made, as a device's data folder exists.
 		public static string PersistentDataPath
 		{
 			get { return s_PersistentDataPath; }
 			set
 			{
 				s_PersistentDataPath = value;
+				Directory.CreateDirectory( value );
 				PlayerPrefs.Forget();
 			}
 		}
