@@ -92,7 +92,8 @@ namespace UnityEngine
 					return Play( s.m_Name );
 				}
 			}
-			return false;
+			AddClip( clip, clip.name );
+			return Play( clip.name );
 		}
 
 		// Stops the others; a clip already playing keeps its time.

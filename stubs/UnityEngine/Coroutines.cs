@@ -40,6 +40,10 @@ namespace UnityEngine
 	{
 		internal bool m_IsDone;
 
+		internal AsyncOperation()
+		{
+		}
+
 		public bool isDone { get { return m_IsDone; } }
 	}
 }

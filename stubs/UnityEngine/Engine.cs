@@ -840,7 +840,7 @@ namespace UnityEngine
 				}
 				return listCopy;
 			}
-			if ( type.IsSerializable && type.Assembly != typeof( object ).Assembly && !( type.Namespace ?? "" ).StartsWith( "System" ) )
+			if ( type.IsDefined( typeof( SerializableAttribute ), false ) && type.Assembly != typeof( object ).Assembly && !( type.Namespace ?? "" ).StartsWith( "System" ) )
 			{
 				object copy = s_MemberwiseClone.Invoke( value, null );
 				for ( Type t = type; t != null && t != typeof( object ); t = t.BaseType )
