@@ -166,8 +166,8 @@ public class AndroidFacebookPlatform : FacebookPlatform
 		
 		string gameTitle = Localization.GetText("GAME_TITLE");
 		string posted = Localization.GetText(POST_HIGH_SCORE);
-		// For level "level1" the score comes from "level1HighScore" and the level text from the
-		// key "LEVEL1_NAME".
+		// For level "lvl1" the score comes from "lvl1HighScore" and the level text from the key
+		// "LVL1_NAME".
 		posted = posted.Replace("${SCORE}", GlobalVars.GetVariable(levelName + "HighScore").ToString());
 		string level = Localization.GetText(levelName.ToUpper() + "_NAME");
 		posted = posted.Replace("${LEVEL}", level);

@@ -45,10 +45,10 @@ public class BubbleMenuButtonController : GameScript
         if(this.animating)
         {
             float currentTime = Time.time - this.animStartTime;
-            // This is the share of animationTime that passed since the last frame, i.e. deltaTime
-            // / animationTime. For example, 0.02 / 0.25 = 0.08, which moves 265 * 0.08 = 21.2
-            // units this frame.
-            float easeValue = currentTime / this.animationTime - (currentTime - Time.deltaTime) / this.animationTime;
+            // This is the share of animationTime that passed since the last frame, kept within the
+            // animation. For example, 0.02 / 0.25 = 0.08, which moves 265 * 0.08 = 21.2 units this
+            // frame.
+            float easeValue = Mathf.Clamp01(currentTime / this.animationTime) - Mathf.Clamp01((currentTime - Time.deltaTime) / this.animationTime);
             float scrollVal = this.animMoveDistance * easeValue;
             foreach(GameObject ob in this.menuObjects)
             {
@@ -58,8 +58,6 @@ public class BubbleMenuButtonController : GameScript
                 go.Position = goPos;
             }
             
-            // The check comes after the move, so the frame that crosses animationTime still moves
-            // the items.
             if(currentTime > this.animationTime)
             {
                 this.animating = false;

@@ -14,7 +14,7 @@ public class CameraCullLayerController : GameScript
 			int mask = 0;
 			for (int i = 0; i <= 31; i++)
 			{
-				if(i != 17 || i != LayerMask.NameToLayer("OnlyUnderwater")) //The water
+				if(i != 17 && i != LayerMask.NameToLayer("OnlyUnderwater")) //The water
 					mask |= 1 << (i & 31);
 			}
 			camera.cullingMask = mask;
@@ -25,7 +25,7 @@ public class CameraCullLayerController : GameScript
 			int mask = 0;
 			for (int i = 0; i <= 31; i++)
 			{
-				if(i != 17 || i != LayerMask.NameToLayer("OnlyOverwater")) //The water
+				if(i != 17 && i != LayerMask.NameToLayer("OnlyOverwater")) //The water
 					mask |= 1 << (i & 31);
 			}
 			camera.cullingMask = mask;

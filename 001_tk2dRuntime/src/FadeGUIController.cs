@@ -21,12 +21,12 @@ public class FadeGUIController : GameScript, Resettable
 	{
 		this.fader = new FadeGUI();
 		this.fader.gui = this.gui;
-		this.fader.Start();
 		this.fader.setStartAlpha = this.setStartAlpha;
 		this.fader.fadeType = this.fadeType;
 		this.fader.fadeLength = this.fadeLength;
 		this.fader.dontUseColor = this.dontUseColor;
 		this.fader.guiColor = this.guiColor;
+		this.fader.Start();
 		if (this.autoFade)
 		{
 			this.fader.StartFade();

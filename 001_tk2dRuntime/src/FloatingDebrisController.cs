@@ -38,7 +38,7 @@ public class FloatingDebrisController : GameScript
 		}
 	}
 	
-	void FixedUpdate() 
+	protected void FixedUpdate() 
 	{
 		UpdateIsUnderwater();
 		ApplyBouyancy();

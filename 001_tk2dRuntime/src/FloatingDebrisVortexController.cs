@@ -18,6 +18,7 @@ public class FloatingDebrisVortexController : FloatingDebrisController
 
 	void FixedUpdate() 
 	{
+		base.FixedUpdate();
 		float umi = Vector3.Dot(rigidbody.velocity, parentTransform.localRotation.eulerAngles);
 	}
 }

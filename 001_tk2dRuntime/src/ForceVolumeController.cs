@@ -31,9 +31,9 @@ public class ForceVolumeController : GameScript
 	 */
 	void Start()
 	{
+		id = idCount++;
 		data = CreateData();
 		affectedObjects = new List<GameObject>();
-		id = idCount++;
 	}
 	
 	ForceVolumeData CreateData()
@@ -60,7 +60,7 @@ public class ForceVolumeController : GameScript
 	void OnTriggerEnter(Collider other) 
 	{
 		affectedObjects.Add(other.gameObject);
-		other.gameObject.SendMessage("AddForce", CreateData(), SendMessageOptions.DontRequireReceiver);
+		other.gameObject.SendMessage("AddForce", data, SendMessageOptions.DontRequireReceiver);
 	}
 	
 	void OnTriggerExit(Collider other)

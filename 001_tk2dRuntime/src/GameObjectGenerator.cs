@@ -61,6 +61,7 @@ public class GameObjectGenerator : GameScript
         // lastCreateTime starts at zero, so the first batch is spawned as soon as this start time
         // passes.
         m_startTime = Time.time + initialSpawnDelay;
+        m_endTime = (endTime > 0) ? m_startTime + endTime : 0;
         prefabChooser = this.gameObject.GetComponent<BonusLevelPrefabChooser>();
         // NULL leaves gameObjectType null, so nothing is ever spawned. Every other type needs a
         // BonusLevelPrefabChooser on this same GameObject.

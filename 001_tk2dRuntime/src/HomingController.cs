@@ -64,8 +64,7 @@ public class HomingController : GameScript {
 			target = other.transform;
 			
 			stopHomingTimer.ElapsedEH = OnStopHomingEH;
-			// The timer takes milliseconds. The default of 10 seconds becomes 10000.
-			stopHomingTimer.Interval = homingMaxTimeLength * 1000;
+			stopHomingTimer.Interval = homingMaxTimeLength;
 			stopHomingTimer.StartTimer();
 		}
 	}

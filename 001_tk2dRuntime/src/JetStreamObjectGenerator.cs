@@ -29,6 +29,24 @@ public class JetStreamObjectGenerator : GameObjectGenerator
 		radians = GetRegionRads( region ) ;
 	}
 
+	/// <summary>
+	/// After objectsPerRegion rows a region ends: the row count starts again, the spiral turns the
+	/// other way, a new region is picked and spawning waits spawnDelay. (JetStreamBonusObjectGenerator
+	/// does the same in its own Update.)
+	/// </summary>
+	protected override void Update()
+	{
+		if ( spawnId == objectsPerRegion )
+		{
+			spawnId = 0 ;
+			tweenDirection = !tweenDirection ;
+			SetRandomRegion() ;
+			radians = GetRegionRads( region ) ;
+			m_startTime = Time.time + spawnDelay ;
+		}
+		base.Update() ;
+	}
+
 	protected void SetRandomRegion()
 	{
 		region = Random.Range( 0, numRegions ) ;

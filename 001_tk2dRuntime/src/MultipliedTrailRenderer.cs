@@ -65,7 +65,7 @@ public class MultipliedTrailRenderer : GameScript {
 		foreach (TrailSettings setting in Settings)
 		{
 			if (setting == null) continue;
-			if (setting.MinMultiplierValue >= multiplier &&
+			if (multiplier >= setting.MinMultiplierValue &&
 				setting.MinMultiplierValue > currentSetting.MinMultiplierValue)
 			{
 				currentSetting = setting;
@@ -74,6 +74,7 @@ public class MultipliedTrailRenderer : GameScript {
 		
 		if (currentSetting != activeSetting)
 		{
+			activeSetting = currentSetting;
 			trail.autodestruct = currentSetting.Autodestruct;
 			trail.castShadows = currentSetting.CastShadows;
 			trail.endWidth = currentSetting.EndWidth;

@@ -110,12 +110,12 @@ public class PathSampler
 		// 0.5, 0.75, 0.875 as delta goes 0.25, 0.125.
 		if( sampleOutput[ xyz ] < sampleInput )
 		{
-			delta = ( delta / 2.0f ) * directionFlip;
+			delta = ( Mathf.Abs( delta ) / 2.0f ) * directionFlip;
 			return Sample( xyz, perc + delta, delta );
 		}
 		else
 		{
-			delta = ( delta / 2.0f ) * directionFlip;
+			delta = ( Mathf.Abs( delta ) / 2.0f ) * directionFlip;
 			return Sample( xyz, perc - delta, delta );
 		}
 		

@@ -16,7 +16,7 @@ public class PlayAgainButtonController : GameScript
         if(GUI.Button(new Rect(position.x, position.y, width, height), Localization.TranslateText(label), style))
         {
             // Reset all level variables
-            GlobalVars.Reset();
+            GlobalVars.ResetLevel();
             
             // Reload the game scene!
             Scene.ChangeScene(scene);

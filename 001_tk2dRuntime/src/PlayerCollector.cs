@@ -154,11 +154,11 @@ public class PlayerCollector : GameScript {
 	}
 
 	void Update() {
-		// Once multiplierResetTime passes after the start time, the stored multiplier drops to 1;
-		// the field picks that up on the next frame.
+		// Once multiplierResetTime passes after the start time, the stored multiplier and the field
+		// drop to 1.
 		curMultiplier = (int)GlobalVars.GetVariable("multiplier");
 		if (curMultiplier != 1 && multiplierStartTime + multiplierResetTime <= Time.time) {
-			GlobalVars.SetVariable("multiplier", 1);
+			GlobalVars.SetVariable("multiplier", curMultiplier = 1);
 		}
 
 	}
@@ -177,7 +177,7 @@ public class PlayerCollector : GameScript {
 		GlobalVars.SetVariable("starfishCount", 0);
 		GlobalVars.SetVariable("starfishScore", 0);
 		GlobalVars.SetVariable("score", 0);
-		GlobalVars.SetVariable("multiplier", 1);
+		GlobalVars.SetVariable("multiplier", curMultiplier = 1);
 		
 		multiplierStartTime = Time.time;
 		return true;

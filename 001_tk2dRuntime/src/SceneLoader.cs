@@ -96,8 +96,9 @@ public class SceneLoader : GameScript
 			if ( sceneTracker.IsGameLevel( nextLevel ) )
 			{
 				Debug.Log( "Resetting GlobalVars level variables: " + nextLevel + " " + ( int )nextLevel ) ;
-				// Only main levels clear level GlobalVars; bonus and menu scenes keep them.
+				// Only main levels clear level GlobalVars and name the level ("lvl1".."lvl6"); bonus and menu scenes keep them.
 				GlobalVars.ResetLevel() ;
+				GlobalVars.SetVariable( "currentLevel", scene.Replace( "level", "lvl" ) ) ;
 			}
 
 			//loadScene with or without showing the loading screen

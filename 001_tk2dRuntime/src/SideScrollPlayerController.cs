@@ -330,7 +330,7 @@ public class SideScrollPlayerController : GameScript
         {
             return false;
         }
-        if (state != PlayerState.DIVING || state != PlayerState.AIR_DIVING)
+        if (state != PlayerState.DIVING && state != PlayerState.AIR_DIVING)
         {
             if (transform.position.y > 0 && !IsGrounded)
             {
@@ -405,7 +405,7 @@ public class SideScrollPlayerController : GameScript
 	{
         for( int index = 0; index < timerList.Count; index++ )
         {
-            timerList.RemoveAt(timerList.Count - 1);
+            timerList[index].StopTimer();
         }
 	}
 
@@ -449,6 +449,7 @@ public class SideScrollPlayerController : GameScript
 
         Debug.LogWarning("animation overriding " + animOver.Enabled);
         animationOverride = animOver;
+        animationOverride.InitDictionary();
 
         if (animOver.Enabled)
         {
@@ -882,7 +883,7 @@ public class SideScrollPlayerController : GameScript
 		{
 			return;
 		}
-		if( state != PlayerState.DIVING || state != PlayerState.AIR_DIVING )
+		if( state != PlayerState.DIVING && state != PlayerState.AIR_DIVING )
 		{
 			if( transform.position.y > 0 && !IsGrounded )
 			{
@@ -1189,9 +1190,8 @@ public class SideScrollPlayerController : GameScript
         else
         {
             diveButtonReleased = true;
-            // While dive is not held, every state except IDLE, GLIDING, AIR_DIVING and
-            // SPEED_FLOATING is set back to IDLE.
-            if (this.state != PlayerState.IDLE && this.state != PlayerState.GLIDING &&
+            // While dive is not held, a dive (the one state not listed here) is set back to IDLE.
+            if (this.state != PlayerState.IDLE && this.state != PlayerState.GLIDING && this.state != PlayerState.JUMPING &&
                 this.state != PlayerState.AIR_DIVING && this.state != PlayerState.SPEED_FLOATING)
             {
                 this.state = PlayerState.IDLE;
@@ -1297,7 +1297,7 @@ public class SideScrollPlayerController : GameScript
                 // clears it. Until then only the tween drives velocity.x back to speed.
                 isBouncing = true;
 
-				velocity *= -1 * bounceSpeedFactor;
+				velocity *= bounceSpeedFactor;
 				velocity = Vector3.Reflect(velocity, normal);
 
 
@@ -1321,12 +1321,12 @@ public class SideScrollPlayerController : GameScript
                 if (BoatVars.IsPlayerOnBoat)
                 {
                     crab.animation.PlayQueued("boatIdle_repeat");
-                    playerSounds.StopSound(PlayerSound.PlayerSoundKeys.BOAT_BUMP);
+                    playerSounds.PlaySound(PlayerSound.PlayerSoundKeys.BOAT_BUMP);
                 }
                 else
                 {
                     crab.animation.PlayQueued("landWalk");
-                    playerSounds.StopSound(PlayerSound.PlayerSoundKeys.BUMP);
+                    playerSounds.PlaySound(PlayerSound.PlayerSoundKeys.BUMP);
                 }
 				
 				return true;
@@ -1875,7 +1875,7 @@ public class SideScrollPlayerController : GameScript
                             }
                             crab.animation.CrossFade("fall_repeat", 0.9f);
                             whip.animation.CrossFade("glide_end", 0.1f);
-                            OnChangeWhipActiveDelay(false, 180);
+                            OnChangeWhipActiveDelay(false, 0.18f);
                         }
                     }
                     break;

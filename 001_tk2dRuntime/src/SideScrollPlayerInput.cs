@@ -33,10 +33,10 @@ public class SideScrollPlayerInput : GameScript
 	{
 		// Needs an object named "MainCamera" in the scene.
 		mainCamera = ( GameObject.Find( "MainCamera" ) as GameObject ).GetComponent<Camera>() ;
-		ignoreRect = HUD.GetComponentInChildren<HUDIgnoreRect>() ;
-		Debug.Log( "found ignore rect: " + ( ignoreRect != null ) ) ;
 		if ( HUD != null )
 		{
+			ignoreRect = HUD.GetComponentInChildren<HUDIgnoreRect>() ;
+			Debug.Log( "found ignore rect: " + ( ignoreRect != null ) ) ;
 			// Buttons are found by path under the HUD's name. A missing object leaves its field
 			// null, and that button is then ignored.
 			;var diveButtonObject = GameObject.Find( HUD.name + "/PlayerButtons/DiveButton" ) as GameObject ;

@@ -16,7 +16,7 @@ public class TogglePauseGUITrigger : GUITrigger
     public GameObject HUD;
 
     // the cached timeScale
-    private static float timeScaleAtPause = 0f;
+    private static float timeScaleAtPause = 1f;
 
     protected override void Awake()
     {

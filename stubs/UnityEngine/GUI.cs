@@ -9,10 +9,10 @@ namespace UnityEngine
 
 		public static int depth { get; set; }
 
-		// Nobody clicks: false.
+		// Clicked in the frame the left button is let go over it (GUI y runs down from the top of the screen).
 		public static bool Button( Rect position, string text, GUIStyle style )
 		{
-			return false;
+			return Input.GetMouseButtonUp( 0 ) && position.Contains( new Vector2( Input.mousePosition.x, Screen.height - Input.mousePosition.y ) );
 		}
 
 		public static void Box( Rect position, string text )
