@@ -7,7 +7,7 @@ using UnityEngine;
 public static partial class Scenes
 {
 	/// <summary>Seconds the first level lasts before its end timer changes scene.</summary>
-	public static float LevelTime = 4f;
+	const float LevelTime = 4f;
 
 	public static void Register()
 	{

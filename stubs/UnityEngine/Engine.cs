@@ -26,7 +26,7 @@ namespace UnityEngine
 		private static readonly Dictionary<Type, MethodInfo[]> s_Messages = new Dictionary<Type, MethodInfo[]>();
 		private static readonly Dictionary<KeyValuePair<Type, string>, MethodInfo[]> s_Named = new Dictionary<KeyValuePair<Type, string>, MethodInfo[]>();
 
-		private enum Message { Awake, Start, Update, FixedUpdate, LateUpdate, OnGUI, OnEnable, OnDisable, OnDestroy }
+		private enum Message { Awake, Start, Update, FixedUpdate, LateUpdate, OnGUI, OnEnable, OnDisable, OnDestroy, OnPreRender, OnPostRender }
 
 		// ---- registry ----
 
@@ -394,6 +394,9 @@ namespace UnityEngine
 				}
 			}
 			RunAll( Message.LateUpdate );
+			// Nothing is drawn, but each enabled camera's scripts hear that it renders.
+			RunAll( Message.OnPreRender, true );
+			RunAll( Message.OnPostRender, true );
 			RunAll( Message.OnGUI );
 			ProcessDestroys();
 			ProcessLoad();
@@ -412,10 +415,14 @@ namespace UnityEngine
 			}
 		}
 
-		private static void RunAll( Message message )
+		private static void RunAll( Message message, bool camerasOnly = false )
 		{
 			foreach ( MonoBehaviour script in s_Scripts.ToArray() )
 			{
+				if ( camerasOnly && !( script.m_GameObject.camera && script.m_GameObject.camera.enabled ) )
+				{
+					continue;
+				}
 				if ( script.m_Started && script.m_Enabled && !script.m_Destroyed && script.m_GameObject.m_WasActive )
 				{
 					Call( script, message );

@@ -28,13 +28,14 @@ namespace UnityEngine
 			Engine.s_Scenes[name] = build;
 		}
 
-		// Destroys every object and resets time, input, platform, the loaded level and the scenes.
+		// Destroys every object and resets time, input, platform, orientation, the loaded level and the scenes.
 		public static void Clear()
 		{
 			Engine.Clear();
 			Time.Reset();
 			Input.Reset();
 			Platform = RuntimePlatform.WindowsPlayer;
+			Screen.orientation = ScreenOrientation.LandscapeLeft;
 			PlayerPrefs.Forget();
 		}
 

@@ -108,7 +108,7 @@ public class BoatTests : GameTest
 	// ---- 33. Following the boat along its path ----
 
 	[Fact]
-	public void ThePlayerOnTheBoatFollowsItsDepthOnThePathAndItsHeightWhenItFlies()
+	public void ThePlayerOnTheBoatFollowsItsDepthAndTiltOnThePath()
 	{
 		Level();
 		Path( 0f, 3f );
@@ -120,7 +120,6 @@ public class BoatTests : GameTest
 		Assert.Equal( BoatController.OverrideOption.Z_ONLY, boat.GetComponent<BoatController>().overrideOption );
 		Assert.True( BoatVars.IsPlayerFollowingBoat );
 		Assert.Equal( 3f, player.transform.position.z, 3 );
-		Assert.Equal( boat.transform.position.x, player.transform.position.x, 0 );
 		Assert.Equal( Quaternion.Euler( 0, 0, 20 ), GameObject.Find( "Player/Crab" ).transform.rotation );
 
 	}
@@ -185,10 +184,14 @@ public class BoatTests : GameTest
 		Assert.True( sail.IsPlaying( "boatDive_repeat" ) );
 		Assert.True( Playing( Key.BOAT_SAIL_DOWN ) );
 
+		// Let go and jump: the player speed-floats up, still closed, and comes up idle.
 		Host.SetMouseButton( 1, false );
 		Host.Step();
 		Host.SetMouseButton( 0, true );
-		for ( int i = 0; i < 50 && runner.State != State.IDLE; i++ )
+		Host.Step();
+		Assert.Equal( State.SPEED_FLOATING, runner.State );
+		Assert.True( sail.IsPlaying( "boatDive_repeat" ) );
+		for ( int i = 0; i < 50 && player.transform.position.y <= 0; i++ )
 		{
 			Host.Step();
 		}

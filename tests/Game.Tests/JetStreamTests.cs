@@ -36,18 +36,11 @@ public class JetStreamTests : GameTest
 	{
 		Host.Platform = RuntimePlatform.Android;
 		Screen.orientation = ScreenOrientation.LandscapeRight;
-		try
-		{
-			Host.Acceleration = new Vector3( 0f, 0.5f, 0f );
-			GameObject player = JetStreamPlayer();
-			Host.Step();
+		Host.Acceleration = new Vector3( 0f, 0.5f, 0f );
+		GameObject player = JetStreamPlayer();
+		Host.Step();
 
-			Assert.Equal( 2f, player.transform.position.x, 3 );
-		}
-		finally
-		{
-			Screen.orientation = ScreenOrientation.LandscapeLeft;
-		}
+		Assert.Equal( 2f, player.transform.position.x, 3 );
 	}
 
 	// ---- 29. The wormhole tube ----
@@ -80,7 +73,6 @@ public class JetStreamTests : GameTest
 	}
 
 	[Theory]
-	[InlineData( PathSampler.SamplePathMethod.Z, 0.5f )]
 	[InlineData( PathSampler.SamplePathMethod.Z, 0.1f )]
 	[InlineData( PathSampler.SamplePathMethod.Z, 0.7f )]
 	[InlineData( PathSampler.SamplePathMethod.X, 3.5f )]

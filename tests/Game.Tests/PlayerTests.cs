@@ -167,7 +167,7 @@ public class PlayerTests : GameTest
 	public void AHeldDiveThatRisesAboveTheWaterStaysADive()
 	{
 		Level();
-		Mouse( 1, false );
+		// A dive risen just above the surface (as after a speed float), with the air dive not yet spent.
 		runner.state = State.DIVING;
 		player.transform.position = new Vector3( player.transform.position.x, 0.5f, 0 );
 		runner.velocity.y = 0;
@@ -207,7 +207,7 @@ public class PlayerTests : GameTest
 		Assert.Equal( State.JUMPING, runner.State );
 
 		Mouse( 0, false );
-		runner.state = State.IDLE;
+		runner.state = State.IDLE; // landed
 		Mouse( 0, true );
 		Mouse( 0, false );
 		Mouse( 0, true );
@@ -316,6 +316,7 @@ public class PlayerTests : GameTest
 		runner.state = State.DIVING;
 		player.transform.position = new Vector3( player.transform.position.x, 0.5f, 0 );
 		Host.Step();
+		// Diving just above the water: no air dive from a dive.
 		Assert.Equal( "dive", dive.GetComponent<PlayTweenGUITrigger>().tweenName );
 		Assert.True( System.Array.Find( dive.GetComponents<TweenGUIObject>(), t => t.Name == "dive" ).IsPlaying );
 	}
@@ -386,6 +387,7 @@ public class PlayerTests : GameTest
 	public void AnEnabledForceVolumePushesWhileInsideAndStopsOnExit()
 	{
 		Level();
+		Make( "Undertow", typeof( ForceVolumeController ) );
 		GameObject volume = Make( "Current" );
 		volume.active = false;
 		ForceVolumeController force = volume.AddComponent<ForceVolumeController>();
