@@ -1,6 +1,6 @@
 // Stand-in for the score web service that ScoreRequester calls (getPlayerScores, createScore,
 // createPlayer) and for the IP-to-country lookup, on 127.0.0.1. Players and scores are kept in
-// memory. Requests carry their fields encrypted in "s" and replies are encrypted, with the game's
+// memory; the lookup answers the country its setting gives for the machine it serves. Requests carry their fields encrypted in "s" and replies are encrypted, with the game's
 // Crypto and the key given at start.
 using System;
 using System.Collections;
@@ -11,32 +11,31 @@ using System.Threading;
 
 public class ScoreServer : IDisposable
 {
-	// Answer of the country lookup (path /country), as plain text.
-	public const string COUNTRY = "US";
-	
 	private HttpListener listener = new HttpListener();
 	private string key;
+	private string country;
 	private HashSet<string> players = new HashSet<string>();
 	private Dictionary<string, List<int>> scores = new Dictionary<string, List<int>>();
 	
-	// Usage: ScoreServer <port> <cipher key>
+	// Usage: ScoreServer <port> <cipher key> <country code of this machine>
 	public static int Main(string[] args)
 	{
-		if (args.Length < 2)
+		if (args.Length < 3)
 		{
-			Console.WriteLine("usage: ScoreServer <port> <cipher key>");
+			Console.WriteLine("usage: ScoreServer <port> <cipher key> <country code>");
 			return 1;
 		}
-		Start(int.Parse(args[0]), args[1]);
+		Start(int.Parse(args[0]), args[1], args[2]);
 		Console.WriteLine("Score server listening on http://127.0.0.1:" + args[0] + "/");
 		Thread.Sleep(Timeout.Infinite);
 		return 0;
 	}
 	
-	public static ScoreServer Start(int port, string key)
+	public static ScoreServer Start(int port, string key, string country)
 	{
 		ScoreServer server = new ScoreServer();
 		server.key = key;
+		server.country = country;
 		server.listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
 		server.listener.Start();
 		Thread thread = new Thread(server.Serve);
@@ -98,7 +97,7 @@ public class ScoreServer : IDisposable
 			{
 				if (context.Request.Url.AbsolutePath == "/country")
 				{
-					reply = COUNTRY;
+					reply = country;
 				}
 				else
 				{

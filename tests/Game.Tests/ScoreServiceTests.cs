@@ -14,7 +14,7 @@ public class ScoreServiceTests : GameTest, IDisposable
 		StartGame();
 		// The platform the program makes on Android: a new player is created with its names.
 		SocialTests.StartFacebook();
-		SocialTests.WaitUntil( () => IPCountry.Country == ScoreServer.COUNTRY );
+		SocialTests.WaitUntil( () => IPCountry.Country == "US" );
 	}
 
 	public new void Dispose()

@@ -47,7 +47,7 @@ public class SocialTests : GameTest, IDisposable
 			StartGame();
 			FacebookPlatform facebook = StartFacebook();
 			GlobalVars.SetVariable( "lvl1HighScore", 120000 );
-			WaitUntil( () => IPCountry.Country == ScoreServer.COUNTRY );
+			WaitUntil( () => IPCountry.Country == "US" );
 
 			facebook.PostLevelScore( "lvl1" );
 			Assert.Equal( new string[] { "publish_actions", "user_games_activity" }, FacebookAndroid.LastRequestedPermissions );
@@ -208,7 +208,7 @@ public class SocialTests : GameTest, IDisposable
 		Environment.SetEnvironmentVariable( "IPCOUNTRY_URL", "http://127.0.0.1:" + port + "/country" );
 		IPCountry.Country = "XX";
 		string key = (string)typeof( ScoreRequester ).GetField( "CIPHER_KEY", BindingFlags.NonPublic | BindingFlags.Static ).GetRawConstantValue();
-		return ScoreServer.Start( port, key );
+		return ScoreServer.Start( port, key, "US" );
 	}
 
 	/// <summary>Steps frames until done holds, waiting briefly between them for the local server.</summary>
