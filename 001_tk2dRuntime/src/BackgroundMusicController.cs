@@ -9,8 +9,7 @@ public class BackgroundMusicController : MonoBehaviour
 	public enum FadeTypes
 	{
 		NONE,			// the new clip starts at full volume at once
-		FADE_IN,		// the new clip starts at once and rises from silence
-		FADE_OUT_IN		// the playing clip fades out, then the new clip fades in
+		FADE_IN			// the new clip starts at once and rises from silence
 	}
 
 	public float fadeTime = 1.0f ;
@@ -19,8 +18,6 @@ public class BackgroundMusicController : MonoBehaviour
 
 	private AudioSource source = null ;
 	private string currentClip = null ;
-	private FadeTypes fadeType = FadeTypes.NONE ;
-	private bool fadingOut = false ;
 	private bool fadingIn = false ;
 
 	public static void Play( string clip, FadeTypes fade )
@@ -38,16 +35,10 @@ public class BackgroundMusicController : MonoBehaviour
 		}
 
 		controller.currentClip = clip ;
-		controller.fadeType = fade ;
-		if ( fade == FadeTypes.FADE_OUT_IN && controller.source.isPlaying )
-		{
-			controller.fadingOut = true ;
-			controller.fadingIn = false ;
-		}
-		else
-		{
-			controller.StartClip() ;
-		}
+		controller.source.clip = Resources.Load( clip, typeof( AudioClip ) ) as AudioClip ;
+		controller.fadingIn = fade == FadeTypes.FADE_IN ;
+		controller.source.volume = controller.fadingIn ? 0f : 1f ;
+		controller.source.Play() ;
 	}
 
 	public static void Stop()
@@ -56,7 +47,6 @@ public class BackgroundMusicController : MonoBehaviour
 		{
 			controller.source.Stop() ;
 			controller.currentClip = null ;
-			controller.fadingOut = false ;
 			controller.fadingIn = false ;
 		}
 	}
@@ -67,27 +57,9 @@ public class BackgroundMusicController : MonoBehaviour
 		source.loop = true ;
 	}
 
-	private void StartClip()
-	{
-		source.Stop() ;
-		source.clip = Resources.Load( currentClip, typeof( AudioClip ) ) as AudioClip ;
-		fadingOut = false ;
-		fadingIn = fadeType != FadeTypes.NONE ;
-		source.volume = fadingIn ? 0f : 1f ;
-		source.Play() ;
-	}
-
 	private void Update()
 	{
-		if ( fadingOut )
-		{
-			source.volume = Mathf.Max( 0f, source.volume - Time.deltaTime / fadeTime ) ;
-			if ( source.volume <= 0f )
-			{
-				StartClip() ;
-			}
-		}
-		else if ( fadingIn )
+		if ( fadingIn )
 		{
 			source.volume = Mathf.Min( 1f, source.volume + Time.deltaTime / fadeTime ) ;
 			fadingIn = source.volume < 1f ;
