@@ -59,20 +59,22 @@ public class MultipliedTrailRenderer : GameScript {
 			Debug.LogWarning("No GlobalVar found with name: multiplier");
 			return;
 		}
-		TrailSettings currentSetting = activeSetting;
+		TrailSettings currentSetting = null;
 		int multiplier = (int)GlobalVars.GetVariable(MULTIPLIER_NAME);
 		
 		foreach (TrailSettings setting in Settings)
 		{
 			if (setting == null) continue;
 			if (multiplier >= setting.MinMultiplierValue &&
-				setting.MinMultiplierValue > currentSetting.MinMultiplierValue)
+				(currentSetting == null || setting.MinMultiplierValue > currentSetting.MinMultiplierValue))
 			{
 				currentSetting = setting;
 			}
 		}
 		
-		if (currentSetting != activeSetting)
+		// Applied on a change of setting, and again where a spawn's PlayerTrailManager left another time
+		// on the shown trail.
+		if (currentSetting != null && (currentSetting != activeSetting || (trail.time != 0 && trail.time != currentSetting.Time)))
 		{
 			activeSetting = currentSetting;
 			trail.autodestruct = currentSetting.Autodestruct;

@@ -7,6 +7,7 @@ using UnityEngine;
 public class PathEntranceController : GameScript {
 
 	private bool resetCalled = false;
+	private bool isOnPath = false;
 	public bool orientToPath = true;
 	public float lookTime = 0.5f;
 	
@@ -49,6 +50,8 @@ public class PathEntranceController : GameScript {
 	{
 		if(other.gameObject == triggerObject)
 		{
+			resetCalled = false;
+			isOnPath = true;
 			
 			Debug.Log( "Start Entrance" );
 			SideScrollPlayerController scp = triggerObject.GetComponent< SideScrollPlayerController>();
@@ -71,7 +74,8 @@ public class PathEntranceController : GameScript {
 			entranceSpeed = entranceSpeedFactor * frameRateMagnitude;
 			
 			iTween.MoveTo( triggerObject, iTween.Hash(
-				"position", pathConstraint.transformedNodes[ 0 ], 
+				"name", "pathEntrance",
+			"position", pathConstraint.transformedNodes[ 0 ], 
 				"speed", entranceSpeed,
 				"onupdate", "OnUpdatePath",
 				"onupdatetarget", gameObject,
@@ -91,6 +95,7 @@ public class PathEntranceController : GameScript {
 		//PATH
 		//------
 		iTween.MoveTo( triggerObject, iTween.Hash(
+			"name", "pathEntrance",
 			"path", pathConstraint.transformedNodes.ToArray(),
 			"movetopath", false,
 			"time", timeOnPath,
@@ -116,6 +121,7 @@ public class PathEntranceController : GameScript {
 	{
 		if( !resetCalled )
 		{
+			isOnPath = false;
 			//here we calculate the velocity the player should trajetory upon exiting the path
 			
 			endVelocity = ( exitVelocityTrans.position - triggerObject.transform.position ) * exitSpeedFactor;
@@ -133,6 +139,14 @@ public class PathEntranceController : GameScript {
 	
 	public bool Reset()
 	{
+		// A death on the path: the tween stops, nothing more is forwarded, and the player moves on its own again.
+		if( isOnPath )
+		{
+			isOnPath = false;
+			resetCalled = true;
+			iTween.StopByName( "pathEntrance" );
+			triggerObject.SendMessage( "ResetPath", SendMessageOptions.DontRequireReceiver );
+		}
 		return true;
 	}
 }

@@ -45,7 +45,7 @@ public class PlayerSound {
 	public void InitSoundSource() {
 		SoundSource[] soundSources = target.GetComponents<SoundSource>();
 		for( int i = 0; i < soundSources.Length; i++ ) {
-			// Component.name is the owning GameObject's name. When several components match, the
+			// SoundSource.name is the sound's own name. When several components match, the
 			// last one wins; when none match, the field keeps its previous value.
 			if( soundSources[i].name == soundName ) {
 				soundSource = soundSources[i];

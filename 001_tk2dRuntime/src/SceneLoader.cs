@@ -129,6 +129,8 @@ public class SceneLoader : GameScript
 		if( loadOperation != null && loadOperation.isDone )
 		{
 			loadOperation = null ;
+			// The tracker names the scene now shown (NULL for an unlisted one).
+			sceneTracker.CurrentLevel = ( SceneTracker.LevelNames )GetLevelNum( Application.loadedLevelName ) ;
 		}
 
 		//show loading (next) scene

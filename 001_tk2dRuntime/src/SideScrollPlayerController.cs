@@ -1413,7 +1413,7 @@ public class SideScrollPlayerController : GameScript
 				// leaveTime is measured in steps. A trigger width of 30 at a smoothed x of 15
 				// gives 2 steps, so a leave height of 4 lowers the ball by 2 per step until it
 				// sits at -4. Zero or backward x speed uses a tiny time instead, so the ball jumps
-				// straight to its limit.
+				// straight to its limit, where it stops.
 				float leaveTime = ballDistance.x / smoothedVelocity.x;
 				if( leaveTime <= 0 )
 				{
@@ -1422,7 +1422,7 @@ public class SideScrollPlayerController : GameScript
 				float yLeaveSpeed = -ballDistance.y / leaveTime;
 				if( ballY > -ballDistance.y )
 				{
-					ballY += yLeaveSpeed;
+					ballY = Mathf.Max( ballY + yLeaveSpeed, -ballDistance.y );
 				}
 				else
 				{
@@ -1443,7 +1443,7 @@ public class SideScrollPlayerController : GameScript
 				
 				if( ballY < ballCenterHeight )
 				{
-					ballY += yReturnSpeed;
+					ballY = Mathf.Min( ballY + yReturnSpeed, ballCenterHeight );
 				}
 				else
 				{
@@ -1485,6 +1485,8 @@ public class SideScrollPlayerController : GameScript
 
         if (!forcesAffectingZ)
         {
+            // What a z current left in the velocity goes, so the lane can win.
+            velocity.z = 0;
             Vector3 zMoveSnap = Vector3.zero;
             // Each step moves a zSnapSpeed fraction of the gap. At 0.25, being 4 units off a lane
             // moves 1, then 0.75.
@@ -2022,6 +2024,11 @@ public class SideScrollPlayerController : GameScript
         SoundSource soundSource = playerSounds.GetSoundSource(PlayerSound.PlayerSoundKeys.WATER);
         if (BoatVars.IsPlayerOnBoat)
         {
+            // Only the chosen loop plays.
+            if (soundSource != null && soundSource.isPlaying)
+            {
+                soundSource.Stop();
+            }
             if (boatSource != null)
             {
                 // The water loop plays within 3 units of the surface while not grounded. The boat
@@ -2044,6 +2051,10 @@ public class SideScrollPlayerController : GameScript
         }
         else
         {
+            if (boatSource != null && boatSource.isPlaying)
+            {
+                boatSource.Stop();
+            }
             if (soundSource != null)
             {
                 if (Mathf.Abs(transform.position.y) < 3 && !isGrounded)

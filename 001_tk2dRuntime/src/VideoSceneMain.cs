@@ -22,6 +22,8 @@ public class VideoSceneMain : SceneMain
 				Scene.ChangeScene( nextScene, showSceneLoader ) ;
 				return ;
 			}
+			// Seen now: a later visit skips the movie, and the results save the flag.
+			GlobalVars.SetVariable( autoSkipGlobalVarName, true ) ;
 		}
 
 

@@ -267,6 +267,16 @@ public class PlayerTests : GameTest
 		player.SendMessage( "OnTriggerEnter", zone.collider );
 		Host.Run( 20 );
 		Assert.Equal( 1, ball.position.y, 3 );
+
+		// A zone of no width: the ball goes straight to its limit and stops there.
+		zone.transform.localScale = new Vector3( 0, 1, 1 );
+		zone.GetComponent<BallTriggerController>().ballTriggerType = BallTriggerController.BallTriggerTypes.LEAVE;
+		player.SendMessage( "OnTriggerEnter", zone.collider );
+		for ( int i = 0; i < 20; i++ )
+		{
+			Host.Step();
+			Assert.True( ball.position.y >= -4.001f );
+		}
 	}
 
 	[Fact]
@@ -294,6 +304,14 @@ public class PlayerTests : GameTest
 	public void TheWaterLoopPlaysNearTheSurfaceOnlyAndARestoreStopsEverySound()
 	{
 		Level();
+		Assert.True( Playing( Key.WATER ) );
+		BoatVars.IsPlayerOnBoat = true;
+		Host.Step();
+		Assert.True( Playing( Key.BOAT_WATER ) );
+		Assert.False( Playing( Key.WATER ) );
+		BoatVars.IsPlayerOnBoat = false;
+		Host.Step();
+		Assert.False( Playing( Key.BOAT_WATER ) );
 		Assert.True( Playing( Key.WATER ) );
 		Mouse( 0, true, 3 );
 		Assert.True( Playing( Key.JUMP ) );
@@ -409,8 +427,9 @@ public class PlayerTests : GameTest
 			Host.Run( 3 );
 			Assert.Equal( vz - 4, runner.velocity.z, 4 );
 			volume.SendMessage( "OnTriggerExit", player.collider );
-			Host.Run( 3 );
-			Assert.Equal( vz - 3, runner.velocity.z, 4 );
+			Host.Run( 30 );
+			Assert.Equal( 0, runner.velocity.z );
+			Assert.Equal( 0, player.transform.position.z, 2 );
 		}
 	}
 
@@ -429,6 +448,19 @@ public class PlayerTests : GameTest
 		entrance.exitVelocityTrans = exit.transform;
 		entrance.timeOnPath = 0.5f;
 		Host.Step();
+
+		// A death half-way: the respawn stays at the spawn point, off the path.
+		entrance.SendMessage( "OnTriggerEnter", player.collider );
+		Host.Run( 5 );
+		player.SendMessage( "OnDeath", "ObstacleDeathTrigger" );
+		for ( int i = 0; i < 100 && Time.timeScale == 0 || i < 2; i++ )
+		{
+			Host.Step();
+		}
+		Assert.Equal( new Vector3( 0, 1, 0 ), player.transform.position );
+		Host.Run( 5 );
+		Assert.True( player.transform.position.y < 2 );
+		Assert.Equal( runner.speed, runner.velocity.x, 3 );
 
 		entrance.SendMessage( "OnTriggerEnter", player.collider );
 		for ( int i = 0; i < 100 && Vector3.Distance( player.transform.position, exit.transform.position ) > 11.2f; i++ )
@@ -478,7 +510,7 @@ public class PlayerTests : GameTest
 		Host.Step();
 		Assert.True( multi.trails[0].enabled );
 		Assert.False( multi.trails[1].enabled );
-		Assert.Equal( 5, trail.time );
+		Assert.Equal( 1, trail.time );
 
 		GlobalVars.SetVariable( "multiplier", 3 );
 		Host.Step();
@@ -495,5 +527,9 @@ public class PlayerTests : GameTest
 		Assert.Equal( 0, trail.time );
 		Host.Step();
 		Assert.Equal( 3, trail.time );
+
+		GlobalVars.SetVariable( "multiplier", 1 );
+		Host.Step();
+		Assert.Equal( 1, trail.time );
 	}
 }

@@ -72,6 +72,7 @@ public class SceneFlowTests : GameTest
 
 		Assert.Equal( shown, Application.loadedLevelName );
 		Assert.Equal( played, GameObject.Find( "BackgroundMusic" ).GetComponent<AudioSource>().isPlaying );
+		Assert.Equal( true, GlobalVars.GetVariable( "fmv1Played" ) );
 	}
 
 	// ---- the game-variable store ----
@@ -117,24 +118,30 @@ public class SceneFlowTests : GameTest
 	// ---- changing scene ----
 
 	[Fact]
-	public void ALoadThroughTheLoadingSceneReachesItsTarget()
+	public void ALoadThroughTheLoadingSceneReachesItsTargetAndTheTrackerNamesIt()
 	{
 		StartGame();
 		Host.RegisterScene( "loader", () => Make( "Loading" ) );
+		Host.RegisterScene( "level1", () => Make( "Level" ) );
+		SceneTracker tracker = SceneTracker.GetSceneTracker();
 
-		Scene.ChangeScene( "level_select" );
+		Scene.ChangeScene( "level1" );
 		Host.Step();
 		Assert.Equal( "loader", Application.loadedLevelName );
 		Assert.NotNull( GameObject.Find( "Loading" ) );
 		Host.Step();
-		Assert.Equal( "level_select", Application.loadedLevelName );
+		Assert.Equal( "level1", Application.loadedLevelName );
 		Assert.Null( GameObject.Find( "Loading" ) );
+		Host.Step();
+		Assert.Equal( SceneTracker.LevelNames.LevelOne, tracker.CurrentLevel );
+		Assert.Equal( SceneTracker.LevelNames.BonusOne, tracker.NextLevel );
 
 		// The first scene's object, SceneLoader with it, lasts across both loads.
 		Assert.Same( Scene.Loader, GameObject.Find( "main" ).GetComponent<SceneLoader>() );
-		Scene.ChangeScene( "awards_menu", false );
-		Host.Step();
-		Assert.Equal( "awards_menu", Application.loadedLevelName );
+		Scene.ChangeScene( "credits", false );
+		Host.Run( 2 );
+		Assert.Equal( "credits", Application.loadedLevelName );
+		Assert.Equal( SceneTracker.LevelNames.NULL, tracker.CurrentLevel );
 	}
 
 	[Fact]
