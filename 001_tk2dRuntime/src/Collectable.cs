@@ -112,7 +112,8 @@ public class Collectable : GameScript
 						}
 					}
 					
-					poolManager.Destroy (prefabType, gameObject);
+					// Only an object that came from a pool goes back to one.
+					if (prefabType) {poolManager.Destroy (prefabType, gameObject);}
 					destroyCalled = true;
 					isScriptActive = false;
 				}
@@ -123,7 +124,7 @@ public class Collectable : GameScript
 	public void WormholeDestroy() {
 		animObject.SampleAnimation (animObject.animation.GetClip("collect"), 0f);
 
-		poolManager.Destroy (prefabType, gameObject);
+		if (prefabType) {poolManager.Destroy (prefabType, gameObject);}
 	}
 	
 	/// <summary>

@@ -30,6 +30,9 @@ public class JetStreamBonusObjectGenerator : JetStreamObjectGenerator
 		base.ConfigureObject(obj, groupId);
 		
 		WormholeTween tween = obj.GetComponent<WormholeTween>();
+		// A pooled object travels the tube again from its far end.
+		tween.Stop();
+		tween.Play();
 
 		float rads = radians;
 		
@@ -127,8 +130,13 @@ public class JetStreamBonusObjectGenerator : JetStreamObjectGenerator
 					if ( gameObject != null ) ConfigureObject( gameObject, i );
 				
 					Collectable collectable = gameObject != null ? gameObject.GetComponent<Collectable>() : null;
+					// Reset as GameObjectGenerator does, so a reused object can be collected again.
 					if ( collectable != null )
+					{
+						collectable.isScriptActive = true;
+						collectable.Reset();
 						collectable.prefabType = gameObjectType;
+					}
 				}
 			}
 			

@@ -40,6 +40,9 @@ public class JetStreamNoiseObjectGenerator : JetStreamObjectGenerator {
 		obj.transform.position = createPosition;
 		
 		WormholeTween wormholeTween = obj.GetComponent<WormholeTween>();
+		// A pooled object travels the tube again from its far end.
+		wormholeTween.Stop();
+		wormholeTween.Play();
 		
 		float initRad = radians;
 		

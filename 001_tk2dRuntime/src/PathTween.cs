@@ -62,8 +62,9 @@ public class PathTween: GameScript
 			loopCount = numLoops;
 			progress = 0;
 			startTime = Time.time;
-		} else {
-			// Shifts the start by the paused span so progress resumes where Pause left it.
+		} else if (pauseTime >= 0) {
+			// Shifts the start by the paused span so progress resumes where Pause left it; a
+			// running tween keeps its start.
 			startTime += Time.time - pauseTime;
 			pauseTime = -1;
 		}

@@ -85,6 +85,22 @@ public class CollectableTests : GameTest
 	}
 
 	[Fact]
+	public void AStarfishPlacedInTheLevelIsOnlyHiddenOnceTaken()
+	{
+		StartGame();
+		PlayerCollector player = Player();
+		Collectable starfish = ( (GameObject)Object.Instantiate( Prefab( "starfish" ) ) ).GetComponent<Collectable>();
+		Host.Step();
+
+		starfish.SendMessage( "OnTriggerEnter", player.collider );
+		Host.Run( 10 );
+
+		Assert.Equal( 20, Var( "score" ) );
+		Assert.False( starfish.renderer.enabled );
+		Assert.False( starfish.isScriptActive );
+	}
+
+	[Fact]
 	public void APickupCountsOnceForACollectorOnlyAndRaisesThePitchWhileTheMultiplierRuns()
 	{
 		StartGame();

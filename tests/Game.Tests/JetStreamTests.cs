@@ -147,6 +147,45 @@ public class JetStreamTests : GameTest
 		Assert.Equal( 2, Clones( "Bonus" ).Count );
 	}
 
+	[Theory]
+	[InlineData( typeof( JetStreamBonusObjectGenerator ) )]
+	[InlineData( typeof( JetStreamNoiseObjectGenerator ) )]
+	public void APooledPearlComesBackFromTheTubesFarEndAndCanBeTakenAgain( System.Type type )
+	{
+		StartGame();
+		Make( "JetStream", typeof( Wormhole ) );
+		BonusLevelPrefabChooser chooser;
+		GameObject generator = Generator( type, out chooser );
+		generator.GetComponent<GameObjectGenerator>().objectsPerRegion = 10;
+		GameObject assets = new GameObject( "Assets" );
+		assets.active = false;
+		GameObject prefab = Child( assets, "Pearl", typeof( BoxCollider ), typeof( JetStreamCollectable ), typeof( WormholeTween ) );
+		prefab.collider.isTrigger = true;
+		prefab.GetComponent<Collectable>().type = "pearl";
+		prefab.GetComponent<Collectable>().animObject = Child( prefab, "anim", typeof( Animation ) );
+		chooser.normalCollectiblePrefab = prefab;
+		PoolManagerController pools = Make( "Pools", typeof( PoolManagerController ) ).GetComponent<PoolManagerController>();
+		pools.prefabPools = new GameObject[] { prefab };
+		pools.poolPreloadCounts = new int[] { 1 };
+		GameObject player = Make( "Player", typeof( BoxCollider ), typeof( PlayerCollector ) );
+		// The preloaded pearl waits 0.6 s for its first use.
+		Host.Run( 30 );
+		generator.active = true;
+
+		for ( int use = 1; use <= 2; use++ )
+		{
+			Host.Run( use == 1 ? 2 : 10 );
+			GameObject pearl = GameObject.Find( "Pearl(Clone), Pooled: Used" );
+			Vector3[] path = (Vector3[])GlobalVars.GetVariable( "wormholePath" );
+			// At most two frames into its second along the tube.
+			Vector3 far = path[0] + pearl.GetComponent<WormholeTween>().variance;
+			Assert.True( Vector3.Distance( far, pearl.transform.position ) < 0.1f * Vector3.Distance( far, path[path.Length - 1] ) );
+			pearl.SendMessage( "OnTriggerEnter", player.collider );
+			Host.Step();
+			Assert.Equal( use, (int)GlobalVars.GetVariable( "pearlCount" ) );
+		}
+	}
+
 	[Fact]
 	public void AGeneratorWithAnEndTimeStopsThenLoopsLoopCountMoreSequences()
 	{
