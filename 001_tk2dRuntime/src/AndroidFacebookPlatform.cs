@@ -63,11 +63,22 @@ public class AndroidFacebookPlatform : FacebookPlatform
 	
 	public override void Login(System.Action succeedAction, System.Action<string> failAction)
 	{
-		FacebookManager.loginSucceededEvent += delegate() {
+		// The handlers act once, for this login.
+		Action succeeded = null;
+		Action<string> failed = null;
+		succeeded = delegate() {
+			FacebookManager.loginSucceededEvent -= succeeded;
+			FacebookManager.loginFailedEvent -= failed;
 			GlobalVars.SetVariable("fbLoggedIn", true);			
 			succeedAction();
 		};
-		FacebookManager.loginFailedEvent += failAction;
+		failed = delegate(string e) {
+			FacebookManager.loginSucceededEvent -= succeeded;
+			FacebookManager.loginFailedEvent -= failed;
+			failAction(e);
+		};
+		FacebookManager.loginSucceededEvent += succeeded;
+		FacebookManager.loginFailedEvent += failed;
 		string[] permissions = new string[] { "publish_actions", "user_games_activity" };
 	    FacebookAndroid.loginWithRequestedPermissions( permissions );
 	}
@@ -80,6 +91,7 @@ public class AndroidFacebookPlatform : FacebookPlatform
 
 	public override void Logout()
 	{
+	    FacebookManager.loggedOutEvent -= OnFacebookLogout;
 	    FacebookManager.loggedOutEvent += OnFacebookLogout;
 		FacebookAndroid.logout();
 	}
@@ -309,11 +321,15 @@ public class AndroidFacebookPlatform : FacebookPlatform
     }
 	
 	/// <summary>
-	/// Subscribed in Logout; clears the cached name along with the login flag.
+	/// Subscribed in Logout; forgets the user (so the next post fetches the one signed in) and
+	/// clears the cached name along with the login flag.
 	/// </summary>
 	private void OnFacebookLogout()
 	{
 		Debug.Log("OnLogout!");
+		userId = string.Empty;
+		firstName = string.Empty;
+		lastName = string.Empty;
 		GlobalVars.SetVariable("fbName", string.Empty);
 		GlobalVars.SetVariable("fbLoggedIn", false);
 	}

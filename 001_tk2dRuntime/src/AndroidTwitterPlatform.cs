@@ -28,12 +28,29 @@ public class AndroidTwitterPlatform : TwitterPlatform
 
 	public override void Login()
 	{
-		// The login handlers do nothing, so a login result never resumes a pending post.
-		TwitterAndroidManager.loginDidSucceedEvent += delegate(string username) {
+		Login(delegate() {});
+	}
+
+	/// <summary>
+	/// The handlers act once, for this login: a success runs succeedAction (a post waiting for it).
+	/// </summary>
+	private void Login(Action succeedAction)
+	{
+		Action<string> succeeded = null;
+		Action<string> failed = null;
+		succeeded = delegate(string username) {
+			TwitterAndroidManager.loginDidSucceedEvent -= succeeded;
+			TwitterAndroidManager.loginDidFailEvent -= failed;
+			succeedAction();
 		};
 		
-		TwitterAndroidManager.loginDidFailEvent += delegate(string error) {
-		};		
+		failed = delegate(string error) {
+			TwitterAndroidManager.loginDidSucceedEvent -= succeeded;
+			TwitterAndroidManager.loginDidFailEvent -= failed;
+			UnityEngine.Debug.LogError(error);
+		};
+		TwitterAndroidManager.loginDidSucceedEvent += succeeded;
+		TwitterAndroidManager.loginDidFailEvent += failed;
 		
 		TwitterAndroid.showLoginDialog();
 	}
@@ -52,9 +69,9 @@ public class AndroidTwitterPlatform : TwitterPlatform
 	public override void PostAchievement(string iconUrl, string message)
 	{
 		if (!IsLoggedIn()) {
-			// Login only opens the dialog and returns; the update below is sent without waiting
-			// for it.
-			Login();
+			// Sent once the login succeeds.
+			Login(delegate() { PostAchievement(iconUrl, message); });
+			return;
 		}
 		
 		string posted = Localization.GetText(POST_ACHIEVEMENT);
@@ -74,7 +91,8 @@ public class AndroidTwitterPlatform : TwitterPlatform
 		
 		if (!IsLoggedIn())
 		{
-			Login();
+			Login(delegate() { PostLevelScore(levelName); });
+			return;
 		}
 		
 		string posted = Localization.GetText(POST_HIGH_SCORE);
@@ -91,7 +109,13 @@ public class AndroidTwitterPlatform : TwitterPlatform
 	
 	public override void PostLevelResults()
 	{
-		// No login check here, unlike PostLevelScore; both branches hook the award the same way.
+		if (!IsLoggedIn())
+		{
+			Login(delegate() { PostLevelResults(); });
+			return;
+		}
+		
+		// Both branches hook the award the same way.
 		if ((bool)GlobalVars.GetVariable("newHighScore"))
 		{
 			string posted = Localization.GetText(POST_HIGH_SCORE);

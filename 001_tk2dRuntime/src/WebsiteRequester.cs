@@ -3,8 +3,8 @@ using UnityEngine;
 
 /// <summary>
 /// Sends the web requests of the static ScoreRequester API. It registers itself in GlobalVars
-/// under "websiteRequester"; each request is a GET with the query built by Utils, run as a WWW in a
-/// coroutine, and the reply's text is handed to the callback.
+/// under "websiteRequester"; each request is a GET with the query built by Utils from the escaped
+/// values, run as a WWW in a coroutine, and the reply's text is handed to the callback.
 /// </summary>
 public class WebsiteRequester : MonoBehaviour
 {
@@ -17,7 +17,13 @@ public class WebsiteRequester : MonoBehaviour
 	
 	public void SendRequest(string url, Hashtable query, OnResponse del)
 	{
-		StartCoroutine(DoRequest(url + "?" + Utils.HashtableToGetRequestString(query), del));
+		// Each value escaped, as a server decodes a query ('+' reads as a space there).
+		Hashtable escaped = new Hashtable();
+		foreach (DictionaryEntry entry in query)
+		{
+			escaped[entry.Key] = WWW.EscapeURL(entry.Value.ToString());
+		}
+		StartCoroutine(DoRequest(url + "?" + Utils.HashtableToGetRequestString(escaped), del));
 	}
 	
 	private IEnumerator DoRequest(string url, OnResponse del)

@@ -3,21 +3,20 @@
 // A sign-in service with nobody signed in: isLoggedIn() is false until a login completes.
 // showLoginDialog and postUpdate only record that the login or the update is pending; the host
 // or a test completes them, and the completion raises TwitterAndroidManager's events with the
-// values it gives:
+// values it gives. An update sent with nobody signed in is refused at once, as the service
+// refuses it: requestFailedEvent, and nothing is pending.
 //   bool TwitterAndroid.CompleteLogin( string username )  the pending login succeeds: logged in,
 //                                                        then loginDidSucceedEvent( username )
 //   bool TwitterAndroid.FailLogin( string error )        the pending login fails: loginDidFailEvent( error )
 //   bool TwitterAndroid.CompleteRequest( object result ) the oldest pending update is posted:
 //                                                        requestSucceededEvent( result )
 //   bool TwitterAndroid.FailRequest( string error )      the oldest pending update fails and is
-//                                                        dropped (the error is logged; no event the
-//                                                        platform listens to is raised)
+//                                                        dropped: requestFailedEvent( error )
 //   void TwitterAndroid.Clear()                          signs out, forgets pending calls and
 //                                                        records, removes every TwitterAndroidManager handler
 // A completion returns false and does nothing when no such call is pending.
 // Read-only records: IsLoginPending, PendingRequestCount, LastPostedUpdate.
 // logout() needs no answer: it ends the session at once.
-using UnityEngine;
 
 namespace Prime31
 {
@@ -50,6 +49,11 @@ namespace Prime31
 
 		public static void postUpdate( string update )
 		{
+			if ( !loggedIn )
+			{
+				TwitterAndroidManager.RaiseRequestFailed( "not signed in" );
+				return;
+			}
 			LastPostedUpdate = update;
 			PendingRequestCount++;
 		}
@@ -95,7 +99,7 @@ namespace Prime31
 				return false;
 			}
 			PendingRequestCount--;
-			Debug.Log( "TwitterAndroid: request failed: " + error );
+			TwitterAndroidManager.RaiseRequestFailed( error );
 			return true;
 		}
 

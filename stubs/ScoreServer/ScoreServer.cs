@@ -101,8 +101,8 @@ public class ScoreServer : IDisposable
 				}
 				else
 				{
-					Hashtable query = Utils.GetRequestStringToHashtable(context.Request.RawUrl);
-					Hashtable fields = Utils.GetRequestStringToHashtable(Crypto.Decrypt((string)query["s"], key, false));
+					// The query decoded as an HTTP server does ('+' is a space, %XX a byte).
+					Hashtable fields = Utils.GetRequestStringToHashtable(Crypto.Decrypt(context.Request.QueryString["s"], key, false));
 					lock (this)
 					{
 						reply = Crypto.Encrypt(Answer(context.Request.Url.AbsolutePath, fields), key, false);

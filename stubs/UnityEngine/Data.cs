@@ -205,6 +205,12 @@ namespace UnityEngine
 
 		public string error { get { return m_IsDone ? m_Error : null; } }
 
+		// Form encoding, as a query is read: a space becomes '+', '+' '/' '=' and the like %XX.
+		public static string EscapeURL( string s )
+		{
+			return System.Net.WebUtility.UrlEncode( s );
+		}
+
 		private async Task Fetch( string target )
 		{
 			try

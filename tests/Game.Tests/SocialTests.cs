@@ -94,6 +94,42 @@ public class SocialTests : GameTest, IDisposable
 	}
 
 	[Fact]
+	public void EachFacebookSignInActsOnceForItsOwnPostAndALogoutForgetsTheUser()
+	{
+		using ( ScoreServer server = StartServer() )
+		{
+			StartGame();
+			FacebookPlatform facebook = StartFacebook();
+			GlobalVars.SetVariable( "currentLevel", "lvl2" );
+			GlobalVars.SetVariable( "newHighScore", false );
+			GlobalVars.SetVariable( "lvl1HighScore", 120000 );
+			WaitUntil( () => IPCountry.Country == "US" );
+
+			// A cancelled sign-in: the next one does not run its share.
+			facebook.PostLevelResults();
+			Assert.True( FacebookAndroid.FailLogin( "cancelled" ) );
+			facebook.PostLevelScore( "lvl1" );
+			FacebookAndroid.CompleteLogin();
+			Assert.Equal( 1, Facebook.instance.PendingRequestCount );
+			Facebook.instance.CompleteRequest( User() );
+			Assert.Equal( false, GlobalVars.GetVariable( "lvl2ScorePosted" ) );
+			FacebookAndroid.CompleteDialog( "fbconnect://success" );
+
+			// After a logout another player signs in: the post fetches them and the score is theirs.
+			facebook.Logout();
+			facebook.PostLevelScore( "lvl1" );
+			FacebookAndroid.CompleteLogin();
+			Assert.Equal( 1, Facebook.instance.PendingRequestCount );
+			Hashtable other = User();
+			other["id"] = "2002";
+			Facebook.instance.CompleteRequest( other );
+			Assert.True( FacebookAndroid.CompleteDialog( "fbconnect://success/?post_id=2002_5" ) );
+			WaitUntil( () => server.BestScore( "2002-US", 1 ) == 120000 );
+			Assert.False( server.HasPlayer( "1001-US" ) );
+		}
+	}
+
+	[Fact]
 	public void FacebookAwardPostWaitsForTheLoginThenPostsTheLocalizedText()
 	{
 		StartGame();
@@ -121,17 +157,29 @@ public class SocialTests : GameTest, IDisposable
 
 	// ---- Twitter ----
 
-	[Fact]
-	public void TwitterScorePostOpensTheLoginSendsTheTextAndGrantsTheAwardWhenSent()
+	[Theory]
+	[InlineData( false )]
+	[InlineData( true )]
+	public void TwitterScorePostOpensTheLoginSendsTheTextOnceSignedInAndGrantsTheAwardWhenSent( bool results )
 	{
 		StartGame();
 		TwitterPlatform twitter = StartTwitter();
 		GlobalVars.SetVariable( "lvl3HighScore", 250000 );
+		GlobalVars.SetVariable( "currentLevel", "lvl3" );
+		GlobalVars.SetVariable( "newHighScore", true );
 
-		twitter.PostLevelScore( "lvl3" );
+		if ( results )
+		{
+			twitter.PostLevelResults();
+		}
+		else
+		{
+			twitter.PostLevelScore( "lvl3" );
+		}
 		Assert.True( TwitterAndroid.IsLoginPending );
-		Assert.Equal( "New high score: 250000 on Level 3!", TwitterAndroid.LastPostedUpdate );
+		Assert.Null( TwitterAndroid.LastPostedUpdate );
 		TwitterAndroid.CompleteLogin( "ann" );
+		Assert.Equal( "New high score: 250000 on Level 3!", TwitterAndroid.LastPostedUpdate );
 		Assert.Equal( false, GlobalVars.GetVariable( "AWARD_5Complete" ) );
 
 		TwitterAndroid.CompleteRequest( null );
@@ -148,6 +196,7 @@ public class SocialTests : GameTest, IDisposable
 		GlobalVars.SetVariable( "newHighScore", false );
 
 		twitter.PostAchievement( "icon.png", "Starfish" );
+		TwitterAndroid.CompleteLogin( "ann" );
 		Assert.Equal( "Earned the Starfish award!", TwitterAndroid.LastPostedUpdate );
 		TwitterAndroid.CompleteRequest( null );
 		Assert.Equal( false, GlobalVars.GetVariable( "AWARD_5Complete" ) );
