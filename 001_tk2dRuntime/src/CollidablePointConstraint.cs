@@ -43,7 +43,9 @@ public class CollidablePointConstraint : PointConstraint {
 		if(characterController.enabled){
 			//move character
 			if(didBounce){
+				// The bounce is one move.
 				characterController.Move(bounceVector);
+				didBounce = false;
 			} else {
 				characterController.Move(CalculateSmoothCapDelta());
 			}
@@ -69,10 +71,10 @@ public class CollidablePointConstraint : PointConstraint {
 			if(hit.moveDirection.x > 0){
 				//compute physics based bounce vector
 				bounceVector = CalculateSmoothCapDelta();
-				bounceVector = -1f * bounceVector;
 				bounceVector = Vector3.Reflect(bounceVector, hit.normal);
 				//add min bounce
 				bounceVector += minBounceVector;
+				didBounce = true;
 			}
 		}
 	}

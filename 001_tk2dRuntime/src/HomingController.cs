@@ -23,11 +23,13 @@ public class HomingController : GameScript {
 	ParameterizedTimer stopHomingTimer;
 
 	void Start () {
-		initialRotation = homingObject.transform.localRotation.eulerAngles;
 		stopHomingTimer = new ParameterizedTimer();
 	
+		// Without a homing object the zone only warns, and never homes.
 		if (homingObject == null) {
 			Debug.LogWarning("Homing Object on HomingController is not defined!");
+		} else {
+			initialRotation = homingObject.transform.localRotation.eulerAngles;
 		}
 		if (triggerObject == null) {
 			Debug.LogWarning("Trigger Object on HomingController is not defined!");
@@ -58,7 +60,7 @@ public class HomingController : GameScript {
 	}
 	
 	void OnTriggerEnter(Collider other) {
-		if (ready && other.gameObject == triggerObject) {
+		if (ready && homingObject != null && other.gameObject == triggerObject) {
 			Debug.Log("Started Homing");
 			homing = true;
 			target = other.transform;
@@ -95,6 +97,8 @@ public class HomingController : GameScript {
 	void Reset()
 	{
 		ready = true;
-		homingObject.transform.localRotation = Quaternion.Euler(initialRotation);
+		if (homingObject != null) {
+			homingObject.transform.localRotation = Quaternion.Euler(initialRotation);
+		}
 	}
 }

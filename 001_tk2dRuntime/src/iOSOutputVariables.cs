@@ -5,11 +5,8 @@ public class iOSOutputVariables : GameScript
 	
 	void Start () 
 	{
-		// Only turns Update on; the component must start disabled to stay hidden.
-		if( (bool)GlobalVars.GetVariable("debugMode" ) )
-		{
-			enabled = true;
-		}
+		// Follows debugMode, as fpsCounter does: off, Update doesn't write the text.
+		enabled = (bool)GlobalVars.GetVariable("debugMode" );
 	}
 	
 	void Update ()

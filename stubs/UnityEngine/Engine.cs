@@ -394,9 +394,16 @@ namespace UnityEngine
 				}
 			}
 			RunAll( Message.LateUpdate );
-			// Nothing is drawn, but each enabled camera's scripts hear that it renders.
-			RunAll( Message.OnPreRender, true );
-			RunAll( Message.OnPostRender, true );
+			// Nothing is drawn, but each enabled camera's scripts hear that it renders, one camera at a
+			// time: its OnPreRender, then its OnPostRender.
+			foreach ( GameObject go in s_Objects.ToArray() )
+			{
+				if ( go.camera && go.camera.enabled )
+				{
+					RunAll( Message.OnPreRender, go );
+					RunAll( Message.OnPostRender, go );
+				}
+			}
 			RunAll( Message.OnGUI );
 			ProcessDestroys();
 			ProcessLoad();
@@ -415,11 +422,11 @@ namespace UnityEngine
 			}
 		}
 
-		private static void RunAll( Message message, bool camerasOnly = false )
+		private static void RunAll( Message message, GameObject only = null )
 		{
 			foreach ( MonoBehaviour script in s_Scripts.ToArray() )
 			{
-				if ( camerasOnly && !( script.m_GameObject.camera && script.m_GameObject.camera.enabled ) )
+				if ( only != null && script.m_GameObject != only )
 				{
 					continue;
 				}

@@ -66,6 +66,7 @@ public class WorldTests : GameTest
 	public void FogAndFarClipFollowTheMainCameraAcrossTheWater()
 	{
 		GameObject cam = Make( "Main Camera", typeof( Camera ), typeof( FogLayer ) );
+		Make( "UI Camera", typeof( Camera ), typeof( FogLayer ) );
 		Camera refraction = Make( "Refraction Camera", typeof( Camera ) ).GetComponent<Camera>();
 		refraction.enabled = false;
 		FogController fog = Make( "Fog", typeof( FogController ) ).GetComponent<FogController>();
@@ -305,6 +306,26 @@ public class WorldTests : GameTest
 
 		Host.Run( 100 );
 		Near( Vector3.forward, fish.transform.forward );
+
+		// A zone without its homing object only warns.
+		StringWriter log = new StringWriter();
+		TextWriter console = Console.Out;
+		Console.SetOut( log );
+		try
+		{
+			HomingController empty = Make( "EmptyZone", typeof( BoxCollider ), typeof( HomingController ) ).GetComponent<HomingController>();
+			empty.triggerObject = player;
+			Host.Step();
+			empty.SendMessage( "OnTriggerEnter", player.collider );
+			Host.Run( 2 );
+			SceneStateManager.Restore();
+		}
+		finally
+		{
+			Console.SetOut( console );
+		}
+		Assert.Contains( "Homing Object on HomingController is not defined!", log.ToString() );
+		Assert.DoesNotContain( "Error:", log.ToString() );
 	}
 
 	[Fact]
@@ -371,6 +392,18 @@ public class WorldTests : GameTest
 		target.transform.position = new Vector3( 4, 0, 0 );
 		Host.Run( 2 );
 		Near( new Vector3( 1, 0, 0 ), chaser.transform.position );
+
+		// A bouncy one: the move after a wall hit leaves the wall, plus its minimum bounce, once.
+		chaser.isBouncy = true;
+		chaser.minBounceVector = new Vector3( 0, 1, 0 );
+		ControllerColliderHit hit = new ControllerColliderHit();
+		hit.normal = new Vector3( -1, 0, 0 );
+		hit.moveDirection = new Vector3( 1, 0, 0 );
+		chaser.SendMessage( "OnControllerColliderHit", hit );
+		Host.Step();
+		Near( new Vector3( 0.5f, 1, 0 ), chaser.transform.position );
+		Host.Step();
+		Assert.True( chaser.transform.position.x > 0.9f );
 
 		SceneStateManager.Restore();
 		Near( Vector3.zero, chaser.transform.position );
@@ -450,7 +483,7 @@ public class WorldTests : GameTest
 	public void InDebugModeTheOverlaysShowFramesPerSecondAndTheAccelerometer()
 	{
 		StartGame();
-		GameObject hidden = Make( "Release", typeof( fpsCounter ) );
+		GameObject hidden = Make( "Release", typeof( GUIText ), typeof( fpsCounter ), typeof( iOSOutputVariables ) );
 		Host.Step();
 		GlobalVars.SetVariable( "debugMode", true );
 		GameObject overlay = Make( "Debug", typeof( GUIText ), typeof( fpsCounter ), typeof( iOSOutputVariables ) );
@@ -458,6 +491,7 @@ public class WorldTests : GameTest
 		Host.Run( 60 );
 
 		Assert.False( hidden.GetComponent<fpsCounter>().enabled );
+		Assert.Equal( "", hidden.guiText.text );
 		Assert.True( overlay.GetComponent<fpsCounter>().enabled );
 		Assert.Equal( 50f, (float)typeof( fpsCounter ).GetField( "fps", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic ).GetValue( overlay.GetComponent<fpsCounter>() ), 0 );
 		Assert.StartsWith( "Acceleration: " + new Vector3( 0, -1, 0 ) + "\nRotationRate: ", overlay.guiText.text );
