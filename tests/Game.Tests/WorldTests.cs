@@ -182,8 +182,8 @@ public class WorldTests : GameTest
 
 		Host.Run( 49 );
 		Assert.Equal( 0.1f, layers[0].GetColor( "_TintColor" ).a );
-		Assert.Equal( offset0 + 0.8f * 0.98f / 100f, layers[0].mainTextureOffset.x, 4 );
-		Assert.Equal( offset1 + 2f * 0.98f / 100f, layers[1].mainTextureOffset.x, 4 );
+		Assert.Equal( offset0 + 0.8f * 0.98f / 100f, layers[0].mainTextureOffset.x, 0.0001f );
+		Assert.Equal( offset1 + 2f * 0.98f / 100f, layers[1].mainTextureOffset.x, 0.0001f );
 		Assert.InRange( aurora.transform.eulerAngles.y, 0.25f, 0.5f );
 		Assert.Equal( 90f, sphere.transform.eulerAngles.y, 1 );
 		Near( Vector3.right, cube.renderer.sharedMaterial.GetMatrix( "_CubeMapMatrix" ).MultiplyPoint( Vector3.forward ) );
