@@ -75,7 +75,7 @@ public class PathEntranceController : GameScript {
 			
 			iTween.MoveTo( triggerObject, iTween.Hash(
 				"name", "pathEntrance",
-			"position", pathConstraint.transformedNodes[ 0 ], 
+				"position", pathConstraint.transformedNodes[ 0 ], 
 				"speed", entranceSpeed,
 				"onupdate", "OnUpdatePath",
 				"onupdatetarget", gameObject,
