@@ -73,7 +73,7 @@ public class MultipliedTrailRenderer : GameScript {
 		}
 		
 		// Applied on a change of setting, and again where a spawn's PlayerTrailManager left another time
-		// on the shown trail.
+		// on the shown trail; while a spawn hides the trail (time 0) its time is left alone.
 		if (currentSetting != null && (currentSetting != activeSetting || (trail.time != 0 && trail.time != currentSetting.Time)))
 		{
 			activeSetting = currentSetting;
@@ -84,7 +84,7 @@ public class MultipliedTrailRenderer : GameScript {
 			trail.materials = currentSetting.Materials;
 			trail.receiveShadows = currentSetting.ReceiveShadows;
 			trail.startWidth = currentSetting.StartWidth;
-			trail.time = currentSetting.Time;
+			if (trail.time != 0) trail.time = currentSetting.Time;
 			trail.useLightProbes = currentSetting.UseLightProbes;
 		}
 	}

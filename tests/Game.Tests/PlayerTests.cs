@@ -512,24 +512,25 @@ public class PlayerTests : GameTest
 		Assert.False( multi.trails[1].enabled );
 		Assert.Equal( 1, trail.time );
 
-		GlobalVars.SetVariable( "multiplier", 3 );
+		player.AddComponent<PlayerCollector>();
+		player.SendMessage( "OnPlayerCollectItem", "pearl" );
+		player.SendMessage( "OnPlayerCollectItem", "pearl" );
 		Host.Step();
 		Assert.False( multi.trails[0].enabled );
 		Assert.True( multi.trails[1].enabled );
 		Assert.Equal( 3, trail.time );
 		Assert.Equal( 3, trail.startWidth );
 
+		// The respawn's restore drops the multiplier to 1 in the frame that hides the trail.
 		player.SendMessage( "OnDeath", "ObstacleDeathTrigger" );
 		for ( int i = 0; i < 100 && Time.timeScale == 0 || i < 2; i++ )
 		{
 			Host.Step();
 		}
+		Assert.Equal( 1, GlobalVars.GetVariable( "multiplier" ) );
 		Assert.Equal( 0, trail.time );
-		Host.Step();
-		Assert.Equal( 3, trail.time );
-
-		GlobalVars.SetVariable( "multiplier", 1 );
-		Host.Step();
+		Host.Run( 3 );
 		Assert.Equal( 1, trail.time );
+		Assert.Equal( 1, trail.startWidth );
 	}
 }
