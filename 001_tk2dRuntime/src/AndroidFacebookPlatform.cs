@@ -98,11 +98,13 @@ public class AndroidFacebookPlatform : FacebookPlatform
 	
 	public override void GetUserInfo(System.Action<Hashtable> completionAction)
 	{
-		// On error the completion action is not called, so a post waiting on user info stops here.
+		// On error the completion action is not called, so a post waiting on user info stops here,
+		// with the error logged.
 		Facebook.instance.graphRequest("me", HTTPVerb.GET, delegate(string error, object obj)
 		{
 			if (error != null)
 			{
+				Debug.LogError("Getting the Facebook user failed: " + error);
 				return;
 			}
 			Hashtable tbl = obj as Hashtable;

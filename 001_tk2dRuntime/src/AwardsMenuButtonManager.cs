@@ -41,7 +41,7 @@ public class AwardsMenuButtonManager : GameScript
 		{
 			right.Visible = false;
 		}
-		else if (page == 1)
+		if (page == 1)
 		{
 			left.Visible = true;
 		}
@@ -55,7 +55,7 @@ public class AwardsMenuButtonManager : GameScript
 		{
 			right.Visible = true;
 		}
-		else if (page == 1)
+		if (page == 1)
 		{
 			left.Visible = false;
 		}

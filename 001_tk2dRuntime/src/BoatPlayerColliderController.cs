@@ -27,8 +27,9 @@ public class BoatPlayerColliderController : GameScript {
 
 	void OnBoatTriggerExit(Collider other) {
 		if (other == playerCharController) {
-			// Restores the radius captured in Start.
+			// Restores the radius captured in Start, and collisions with the boat.
 			playerCharController.radius = playerRadius;
+			Physics.IgnoreCollision(playerCharController, boatCharController, false);
 		}
 	}
 }

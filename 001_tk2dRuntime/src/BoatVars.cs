@@ -110,7 +110,7 @@ public class BoatVars : GameScript {
 	/// </summary>
 	protected bool Reset() {
 		isPlayerOnBoat = false;
-		isPlayerFollowingBoat = true;
+		isPlayerFollowingBoat = false;
 		isBoatOnPath = false;
 		isPlayerInTrigger = true;
 		isBoatInTrigger = true;

@@ -286,6 +286,8 @@ public class CollectablePath : GameScript, IComparable {
 				case StarfishPlacement.HIGHLOW:
 					int highIndex = FindHighestIndex(positions);
 					int lowIndex = FindLowestIndex(positions);
+					// On a flat path both are the first slot, so the last slot takes the second starfish.
+					if(lowIndex == highIndex){lowIndex = positions.Length - 1;}
 					if(index == highIndex || index == lowIndex){useStarfish = true;}
 					break;
 				case StarfishPlacement.START:
@@ -357,6 +359,7 @@ public class CollectablePath : GameScript, IComparable {
 	// which was counterintuitive and a huge pain to debug!!
 	public void OnDestroy(){
 		Hide();
+		collectablePaths.Remove(this);
 	}
 	
 	//public static accessors

@@ -15,6 +15,8 @@ public class Crypto : MonoBehaviour
 			MD5CryptoServiceProvider hashmd5 = new MD5CryptoServiceProvider();
 			keyArray = hashmd5.ComputeHash(Encoding.UTF8.GetBytes(key));
 			hashmd5.Clear();
+			// DES takes an 8-byte key: the hash's first 8 bytes.
+			Array.Resize(ref keyArray, 8);
 		}
 		else
 		{
@@ -41,6 +43,8 @@ public class Crypto : MonoBehaviour
 			MD5CryptoServiceProvider hashmd5 = new MD5CryptoServiceProvider();
 			keyArray = hashmd5.ComputeHash(Encoding.UTF8.GetBytes(key));
 			hashmd5.Clear();
+			// DES takes an 8-byte key: the hash's first 8 bytes.
+			Array.Resize(ref keyArray, 8);
 		}
 		else
 		{

@@ -11,6 +11,7 @@ public class FloatingDebrisVortexController : FloatingDebrisController
 		if(!parentTransform)
 		{
 			Debug.LogError("FloatingDebrisVortexController requires a parent transform.");
+			return;
 		}
 		
 		rigidbody.inertiaTensor = parentTransform.position;
@@ -19,6 +20,6 @@ public class FloatingDebrisVortexController : FloatingDebrisController
 	void FixedUpdate() 
 	{
 		base.FixedUpdate();
-		float umi = Vector3.Dot(rigidbody.velocity, parentTransform.localRotation.eulerAngles);
+		float umi = parentTransform ? Vector3.Dot(rigidbody.velocity, parentTransform.localRotation.eulerAngles) : 0f;
 	}
 }

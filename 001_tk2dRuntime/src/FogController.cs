@@ -141,14 +141,14 @@ public class FogController : GameScript
 	//Test fog value
 	void Update()
 	{
-		// Each pass overwrites the flag, so only the last entry decides; an empty array leaves the
-		// previous state unchanged.
+		// The first plane sets the flag and any later plane above the camera sets it too, so the
+		// camera is underwater below any plane; an empty array leaves the previous state unchanged.
 		for (int i = 0; i < waterPlanes.Length; i++) 
 		{
 			//Test if the camera is below the water plane
 			if(mainCamera.transform.position.y < waterPlanes[i].transform.position.y)
 				isCameraUnderwater = true;
-			else
+			else if (i == 0)
 				isCameraUnderwater = false;
 
 		}

@@ -46,7 +46,7 @@ public class GameObjectPool
     /// <returns>number of pooled objects</returns>
     public int GetCount()
     {
-        return this.pool.Count;
+        return this.pool == null ? 0 : this.pool.Count;
     }
 
     //////////////////////////////////////////////////////////
@@ -56,7 +56,7 @@ public class GameObjectPool
     /// <returns>number of avialable pooled objects</returns>
     public int GetAvailableCount()
     {
-        return this.pool.Count - this.checkedOut.Count;
+        return this.pool == null ? 0 : this.pool.Count - this.checkedOut.Count;
     }
 
     //////////////////////////////////////////////////////////
@@ -331,7 +331,7 @@ public class GameObjectPool
     /// </summary>
     public void DestroyPool()
     {
-        for (int i = 0; i < this.pool.Count; i++)
+        for (int i = 0; this.pool != null && i < this.pool.Count; i++)
         {
             GameObject.Destroy(this.pool[i]);
         }
@@ -344,7 +344,7 @@ public class GameObjectPool
     public void Reset()
     {
         // Objects stay in the pool, hidden and free for reuse. Only checked-out ones are touched.
-        for (int i = 0; i < this.pool.Count; i++)
+        for (int i = 0; this.pool != null && i < this.pool.Count; i++)
         {
             this.Destroy(this.pool[i]);
         }

@@ -152,14 +152,14 @@ public class HUDIgnoreRect : GameScript
 			ignoreRectCenter.x = Mathf.Clamp( ignoreRectCenter.x, 0, Screen.width - ignoreRectSize.x / 2);
 			ignoreRectCenter.y = Mathf.Clamp( ignoreRectCenter.y, 0, Screen.height - ignoreRectSize.y / 2);
 			
-			ignoreRect.center = ignoreRectCenter;
-			
-			// Sizes are clamped only after the center was placed using the unclamped size.
+			// Sizes are clamped only after the center was computed from the unclamped size. The
+			// center is set after the size, which would otherwise move it.
 			ignoreRectSize.x = Mathf.Clamp( ignoreRectSize.x, 0, Screen.width );
 			ignoreRectSize.y = Mathf.Clamp( ignoreRectSize.y, 0, Screen.height );
 			
 			ignoreRect.width = ignoreRectSize.x;
 			ignoreRect.height = ignoreRectSize.y;
+			ignoreRect.center = ignoreRectCenter;
 		}
 	}
 }

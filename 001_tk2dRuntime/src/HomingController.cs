@@ -87,7 +87,7 @@ public class HomingController : GameScript {
 		if (resetRotation) {
 			iTween.RotateTo(homingObject, iTween.Hash(
 				"rotation", initialRotation,
-				"islocal", false,
+				"islocal", true,
 				"time", resetRotationTimeLength,
 				"easetype", iTween.EaseType.easeInOutSine
 			));

@@ -27,13 +27,13 @@ public class JetStreamEndSequenceController : GameScript {
 			Debug.LogError("Player must be set!");
 		}
 		
-		CameraController cameraController = camera.GetComponent<CameraController>();
-		if (cameraController == null) {
+		CameraController cameraController = camera ? camera.GetComponent<CameraController>() : null;
+		if (camera && cameraController == null) {
 			Debug.LogError("Camera must have a CameraController component!");
 		}
 		
-		Wormhole wormhole = jetStream.GetComponent<Wormhole>();
-		if (wormhole == null) {
+		Wormhole wormhole = jetStream ? jetStream.GetComponent<Wormhole>() : null;
+		if (jetStream && wormhole == null) {
 			Debug.LogError("Jet Stream must have a Wormhole component!");
 		}
 	}

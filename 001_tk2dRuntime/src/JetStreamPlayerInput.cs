@@ -52,8 +52,10 @@ public class JetStreamPlayerInput : GameScript {
 			foreach (AccelerationEvent e in Input.accelerationEvents) {
 				sum += e.acceleration.y;
 			}
-			// Averages y over this frame's events; with no events the sum stays 0.
+			// Averages y over this frame's events; with no events the last reading is used.
 			sum /= Input.accelerationEventCount;
+		} else {
+			sum = Input.acceleration.y;
 		}
 		// With sensitivity 1.2, an average y of 0.5 gives 0, y 0 gives 0.6 and y about -0.33 gives
 		// 1.0; the result is clamped to 0..1.

@@ -32,11 +32,11 @@ public class OrientConstraint : GameScript {
 
 	private void OrientConstrain () {
 		if(isLocal){
-			// The Slerp fraction is maxDeltaDegrees in radians. The default of 180 gives about
-			// 3.14, which Slerp clamps to 1, snapping to the target; 30 gives about 0.52.
-			transform.localRotation = Quaternion.Slerp(transform.localRotation, CalculateRotation (), maxDeltaDegrees * Mathf.Deg2Rad);
+			// Each update turns at most maxDeltaDegrees toward the target. The default of 180
+			// reaches any target at once.
+			transform.localRotation = Quaternion.RotateTowards(transform.localRotation, CalculateRotation (), maxDeltaDegrees);
 		} else {
-			transform.rotation = Quaternion.Slerp(transform.rotation, CalculateRotation (), maxDeltaDegrees * Mathf.Deg2Rad);
+			transform.rotation = Quaternion.RotateTowards(transform.rotation, CalculateRotation (), maxDeltaDegrees);
 		}
 	}
 

@@ -82,7 +82,7 @@ public class PathEntranceController : GameScript {
 				"oncomplete", "OnCompleteEntrance",
 				"oncompletetarget", gameObject,
 				"orienttopath", orientToPath,
-				"looktime", 0.5f,
+				"looktime", lookTime,
 				"easetype", entranceEaseType ) );
 		}
 	}
@@ -104,7 +104,7 @@ public class PathEntranceController : GameScript {
 			"oncomplete", "OnCompletePath",
 			"oncompletetarget", gameObject,
 			"orienttopath", orientToPath,
-			"looktime", 0.5f,
+			"looktime", lookTime,
 			"easetype", pathEaseType ) );
 	}
 	

@@ -100,7 +100,7 @@ public class PathTween: GameScript
                 {
 					loopCount--;
                 }
-				startTime = Time.time;
+				startTime += time;
 			}
 		}
 		iTween.PutOnPath(this.gameObject, path, progress);

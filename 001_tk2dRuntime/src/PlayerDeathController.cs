@@ -56,8 +56,7 @@ public class PlayerDeathController : GameScript {
 	}
 
 	void OnDeath(string triggerType) {
-		playerSounds.PlaySound(PlayerSound.PlayerSoundKeys.DIE);
-		// Deaths while the spawner is spawning are ignored after the sound.
+		// Deaths while the spawner is spawning are ignored.
 		if (spawner && spawner.IsSpawning) {
 			return;
 		}
@@ -86,6 +85,7 @@ public class PlayerDeathController : GameScript {
 	}
 	
 	void StartDeath () {
+		playerSounds.PlaySound(PlayerSound.PlayerSoundKeys.DIE);
 		if (whip) {
 			whip.animation.Stop();
 			OnChangeWhipActive(false);

@@ -82,7 +82,7 @@ public class SceneLoader : GameScript
 		}
 
 		// Same target as current: objects are reset instead of reloading the scene.
-		if ( nextLevel == sceneTracker.CurrentLevel )
+		if ( scene == curLevelName )
 		{
 			ResetScene() ;
 		}

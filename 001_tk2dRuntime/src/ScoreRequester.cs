@@ -66,7 +66,7 @@ public class ScoreRequester : MonoBehaviour
 	public static void PostUserScore(string userID, int level, int score)
 	{
 		// Only one submission runs at a time. The flag is cleared by OnPostComplete, by a remote
-		// score that is not lower, and by OnCreatePlayer.
+		// score that is not lower, by an unknown lookup error, and by OnCreatePlayer.
 		if (isWaiting == false)
 		{
 			isWaiting = true;
@@ -191,6 +191,7 @@ public class ScoreRequester : MonoBehaviour
 				break;
 			default:
 				Debug.LogError("Unknown error: " + h["error"]);
+				isWaiting = false;
 				break;
 			}
 		}
@@ -200,6 +201,13 @@ public class ScoreRequester : MonoBehaviour
 	{
 		// Cleared first so the restarted PostUserScore is not rejected as a duplicate.
 		isWaiting = false;
+		// A player the service did not create ends the submission; a restart would only ask again.
+		Hashtable h = MiniJsonExtensions.hashtableFromJson(Crypto.Decrypt(resp, CIPHER_KEY, false));
+		if (h["error"] != null)
+		{
+			Debug.LogError("Creating player failed: " + h["error"]);
+			return;
+		}
 		string username = (string)scoreData["username"];
 		// Drops the last three characters, the "-" and a two-letter country, e.g. "12345-US" to
 		// "12345", because PostUserScore appends them again.

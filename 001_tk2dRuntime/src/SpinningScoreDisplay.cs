@@ -80,6 +80,7 @@ public class SpinningScoreDisplay : Label
             this.startTime = Time.time + this.Delay;
             // A new count starts from the value currently shown, not from zero.
             this.spinFrom = this.spinScore;
+            this.hasStarted = true;
             SendMessage("OnAnimStart", "SpinningDisplay", SendMessageOptions.DontRequireReceiver);
         }
     }
@@ -111,14 +112,15 @@ public class SpinningScoreDisplay : Label
                 this.IsPlaying = true;
                 this.startTime = Time.time + this.Delay;
                 this.spinFrom = this.spinScore;
+                this.hasStarted = true;
                 SendMessage("OnAnimStart", "SpinningDisplay", SendMessageOptions.DontRequireReceiver);
             }
         }
         
         if(this.IsPlaying == true)
         {
-            // This OnAnimStart fires only once for the component's lifetime. Later counts send
-            // their own from where they start.
+            // This OnAnimStart fires at most once for the component's lifetime, for a count that
+            // sent none. Later counts send their own from where they start.
             if(this.hasStarted == false)
             {
                 this.hasStarted = true;

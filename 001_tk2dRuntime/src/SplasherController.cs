@@ -48,7 +48,7 @@ public class SplasherController : GameScript
 	/// </summary>
 	private void AttemptSplash( Collider other, bool isEnter )
 	{
-		if ( isCheckingVelocity )
+		if ( isCheckingVelocity && other == null )
 		{
 			isCheckingVelocity = false ;
 			float velMagnitude = velocity.magnitude ;

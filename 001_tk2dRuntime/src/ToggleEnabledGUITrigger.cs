@@ -23,7 +23,7 @@ public class ToggleEnabledGUITrigger : GUITrigger
             for (int i = 0; i < targets.Length; ++i)
             {
                 // Get the triggers
-                GUITrigger[] triggers = targets[i].GetComponents<GUITrigger>();
+                GUITrigger[] triggers = targets[i] ? targets[i].GetComponents<GUITrigger>() : null;
                 // Every GUITrigger on the target is affected, including this trigger if its own
                 // GameObject is listed as a target.
                 if (triggers != null)

@@ -59,7 +59,7 @@ public class Aurora : MonoBehaviour
 		this.glowSpeed = this.glowSpeed * this.masterSpeed;
 		// Range with int arguments excludes the maximum, so this yields 5 or 6.
 		this.randomScale = (float) UnityEngine.Random.Range(5, 7);
-		this.random = UnityEngine.Random.Range(this.rotSpeedMin, this.rotSpeedMax) * this.masterSpeed;
+		this.random = UnityEngine.Random.Range(this.rotSpeedMin, this.rotSpeedMax);
 		base.renderer.materials[0].SetTexture("_MainTex", this.tex1);
 		if (base.renderer.materials.Length > 1)
 		{

@@ -57,8 +57,8 @@ public class MouseLookPlusOcean : MonoBehaviour
 				antFingre++;
 			}
 		}
-		// Two or more live touches, or a right click, push the rigidbody along world forward.
-		if ((antFingre > 1) || Input.GetMouseButtonDown(1))
+		// Two or more live touches, or a right click, push the rigidbody (if any) along world forward.
+		if (((antFingre > 1) || Input.GetMouseButtonDown(1)) && rigidbody != null)
 		{
 			rigidbody.AddForce(Vector3.forward * 10000);
 			Debug.Log("force");

@@ -122,6 +122,10 @@ public class BoatTests : GameTest
 		Assert.Equal( 3f, player.transform.position.z, 3 );
 		Assert.Equal( Quaternion.Euler( 0, 0, 20 ), GameObject.Find( "Player/Crab" ).transform.rotation );
 
+		// A scene change destroys the boat, and the next scene starts with nobody following one.
+		Object.Destroy( boat );
+		Host.Step();
+		Assert.False( BoatVars.IsPlayerFollowingBoat );
 	}
 
 	[Fact]

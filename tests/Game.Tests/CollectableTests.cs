@@ -275,31 +275,49 @@ public class CollectableTests : GameTest
 		Assert.Equal( new Vector3( 4, 5, 0 ), marker.transform.position );
 	}
 
-	[Fact]
-	public void APathFillsFromThePoolsWhenItComesIntoViewAndGivesThemBackWhenItLeaves()
+	/// <summary>A path at x 30 through nodes, under a pool controller with 4 sand dollars and 2 starfish, seen from left to
+	/// right (at 0 and 20: out of view).</summary>
+	private static CollectablePath Path( CollectablePath.StarfishPlacement placement, out Transform left, out Transform right, params Vector3[] nodes )
 	{
-		StartGame();
-		PlayerCollector player = Player();
 		GameObject sandDollar = Prefab( "sand_dollar" );
 		GameObject starfish = Prefab( "starfish" );
 		CollectablePathPoolController controller = Make( "Collectables", typeof( CollectablePathPoolController ) ).GetComponent<CollectablePathPoolController>();
 		controller.prefabDataList = new System.Collections.Generic.List<CollectablePathPoolController.PrefabData>
 		{
 			new CollectablePathPoolController.PrefabData { prefab = sandDollar, preloadAmount = 4 },
-			new CollectablePathPoolController.PrefabData { prefab = starfish, preloadAmount = 1 }
+			new CollectablePathPoolController.PrefabData { prefab = starfish, preloadAmount = 2 }
 		};
 		GameObject pathObject = Child( controller.gameObject, "path", typeof( CollectablePath ) );
 		pathObject.transform.position = new Vector3( 30, 0, 0 );
-		pathObject.GetComponent<iTweenPath>().nodes.AddRange( new[] { Vector3.zero, new Vector3( 5, 2, 0 ), new Vector3( 10, 0, 0 ) } );
+		pathObject.GetComponent<iTweenPath>().nodes.AddRange( nodes );
 		CollectablePath path = pathObject.GetComponent<CollectablePath>();
+		path.starfishPlacement = placement;
 		path.sanddollarPrefab = sandDollar;
 		path.starfishPrefab = starfish;
-		Transform left = Make( "left" ).transform;
-		Transform right = Make( "right" ).transform;
+		left = Make( "left" ).transform;
+		right = Make( "right" ).transform;
 		right.position = new Vector3( 20, 0, 0 );
 		VisibleListener view = pathObject.GetComponent<VisibleListener>();
 		view.leftBound = left;
 		view.rightBound = right;
+		return path;
+	}
+
+	private static Collectable[] Shown()
+	{
+		Transform group = GameObject.Find( "grp_Collectables_dynamic" ).transform;
+		return System.Array.FindAll( group.GetComponentsInChildren<Collectable>(), c => c.renderer.enabled );
+	}
+
+	[Fact]
+	public void APathFillsFromThePoolsWhenItComesIntoViewAndGivesThemBackWhenItLeaves()
+	{
+		StartGame();
+		PlayerCollector player = Player();
+		Transform left, right;
+		CollectablePath path = Path( CollectablePath.StarfishPlacement.END, out left, out right, Vector3.zero, new Vector3( 5, 2, 0 ), new Vector3( 10, 0, 0 ) );
+		GameObject sandDollar = path.sanddollarPrefab;
+		GameObject starfish = path.starfishPrefab;
 		Host.Run( 2 );
 		Assert.False( path.IsVisible );
 
@@ -307,7 +325,7 @@ public class CollectableTests : GameTest
 		Host.Run( 2 );
 
 		Transform group = GameObject.Find( "grp_Collectables_dynamic" ).transform;
-		Collectable[] shown = System.Array.FindAll( group.GetComponentsInChildren<Collectable>(), c => c.renderer.enabled );
+		Collectable[] shown = Shown();
 		Assert.Equal( 5, shown.Length );
 		Assert.All( shown, c => Assert.Equal( LayerMask.NameToLayer( "Collectables" ), c.gameObject.layer ) );
 		Assert.All( shown, c => Assert.Same( path, c.ParentPath ) );
@@ -328,8 +346,25 @@ public class CollectableTests : GameTest
 
 		Assert.False( path.IsVisible );
 		Assert.Equal( 4, GameObjectPoolManager.GetPoolManager().GetPool( sandDollar ).GetAvailableCount() );
-		Assert.Equal( 1, GameObjectPoolManager.GetPoolManager().GetPool( starfish ).GetAvailableCount() );
+		Assert.Equal( 2, GameObjectPoolManager.GetPoolManager().GetPool( starfish ).GetAvailableCount() );
 		Assert.DoesNotContain( group.GetComponentsInChildren<Collectable>(), c => c.renderer.enabled );
+	}
+
+	[Fact]
+	public void AFlatHighLowPathTakesAStarfishAtEachEndAndADestroyedPathLeavesTheList()
+	{
+		StartGame();
+		Transform left, right;
+		CollectablePath path = Path( CollectablePath.StarfishPlacement.HIGHLOW, out left, out right, Vector3.zero, new Vector3( 10, 0, 0 ) );
+		right.position = new Vector3( 35, 0, 0 );
+		Host.Run( 2 );
+
+		Assert.True( path.IsComplete );
+		Assert.Equal( new[] { "starfish", "sand_dollar", "sand_dollar", "sand_dollar", "starfish" }, System.Array.ConvertAll( Shown(), c => c.type ) );
+
+		Object.Destroy( path.gameObject );
+		Host.Step();
+		Assert.DoesNotContain( path, CollectablePath.collectablePaths );
 	}
 
 	[Fact]

@@ -249,15 +249,22 @@ public class SocialTests : GameTest, IDisposable
 	/// <summary>The stand-in score server on a free local port, with the game's web requests pointed at it.</summary>
 	internal static ScoreServer StartServer()
 	{
+		int port = FreePort();
+		Environment.SetEnvironmentVariable( "UNITY_WWW_HOST", "http://127.0.0.1:" + port );
+		Environment.SetEnvironmentVariable( "IPCOUNTRY_URL", "http://127.0.0.1:" + port + "/country" );
+		IPCountry.Country = "XX";
+		return ScoreServer.Start( port, CipherKey, "US" );
+	}
+
+	internal static readonly string CipherKey = (string)typeof( ScoreRequester ).GetField( "CIPHER_KEY", BindingFlags.NonPublic | BindingFlags.Static ).GetRawConstantValue();
+
+	internal static int FreePort()
+	{
 		TcpListener probe = new TcpListener( IPAddress.Loopback, 0 );
 		probe.Start();
 		int port = ( (IPEndPoint)probe.LocalEndpoint ).Port;
 		probe.Stop();
-		Environment.SetEnvironmentVariable( "UNITY_WWW_HOST", "http://127.0.0.1:" + port );
-		Environment.SetEnvironmentVariable( "IPCOUNTRY_URL", "http://127.0.0.1:" + port + "/country" );
-		IPCountry.Country = "XX";
-		string key = (string)typeof( ScoreRequester ).GetField( "CIPHER_KEY", BindingFlags.NonPublic | BindingFlags.Static ).GetRawConstantValue();
-		return ScoreServer.Start( port, key, "US" );
+		return port;
 	}
 
 	/// <summary>Steps frames until done holds, waiting briefly between them for the local server.</summary>

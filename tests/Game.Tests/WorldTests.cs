@@ -163,6 +163,9 @@ public class WorldTests : GameTest
 		Material[] layers = new Material[] { new Material(), new Material() };
 		aurora.renderer.materials = layers;
 		aurora.AddComponent<Aurora>();
+		GameObject fast = Make( "FastAurora", typeof( MeshRenderer ) );
+		fast.renderer.materials = new Material[] { new Material() };
+		fast.AddComponent<Aurora>().masterSpeed = 2f;
 		RotateShere sphere = Make( "Sky", typeof( RotateShere ) ).GetComponent<RotateShere>();
 		sphere.speedx = 0f;
 		sphere.speedz = 0f;
@@ -185,6 +188,7 @@ public class WorldTests : GameTest
 		Assert.Equal( offset0 + 0.8f * 0.98f / 100f, layers[0].mainTextureOffset.x, 0.0001f );
 		Assert.Equal( offset1 + 2f * 0.98f / 100f, layers[1].mainTextureOffset.x, 0.0001f );
 		Assert.InRange( aurora.transform.eulerAngles.y, 0.25f, 0.5f );
+		Assert.InRange( fast.transform.eulerAngles.y, 0.5f, 1f );
 		Assert.Equal( 90f, sphere.transform.eulerAngles.y, 1 );
 		Near( Vector3.right, cube.renderer.sharedMaterial.GetMatrix( "_CubeMapMatrix" ).MultiplyPoint( Vector3.forward ) );
 		Assert.Same( causticsTexture, caustics.material.GetTexture( "_MainTex" ) );

@@ -244,6 +244,12 @@ namespace UnityEngine
 			return (float)Math.Acos( Math.Min( Math.Abs( d ), 1f ) ) * 2f * Mathf.Rad2Deg;
 		}
 
+		public static Quaternion RotateTowards( Quaternion from, Quaternion to, float maxDegreesDelta )
+		{
+			float angle = Angle( from, to );
+			return angle == 0f ? to : Slerp( from, to, maxDegreesDelta / angle );
+		}
+
 		public static Quaternion Inverse( Quaternion rotation )
 		{
 			float n = Dot( rotation, rotation );
