@@ -61,7 +61,7 @@ public class CameraUnderwater : MonoBehaviour
 	{
 		// A collider matches only by name and by the "SmartWater" tag. Every entry of collide must
 		// be non-null.
-		for (int i =0; i < (Mathf.FloorToInt((collide.Length - 1) + 1)) ; i++)
+		for (int i =0; i < collide.Length; i++)
 		{
 			var go = collide[i];
 			if (other.name == go.gameObject.name && other.gameObject.tag == "SmartWater")
@@ -73,7 +73,7 @@ public class CameraUnderwater : MonoBehaviour
 
 	public virtual void OnTriggerExit (Collider other)
 	{
-		for (int i =0; i < (Mathf.FloorToInt((collide.Length - 1) + 1)) ; i++)
+		for (int i =0; i < collide.Length; i++)
 		{
 			var go = collide[i];
 			if (other.name == go.gameObject.name && other.gameObject.tag == "SmartWater")
@@ -89,7 +89,7 @@ public class CameraUnderwater : MonoBehaviour
 	/// </summary>
 	public virtual void OnTriggerStay (Collider other)
 	{
-		for (int i =0; i < (Mathf.FloorToInt((collide.Length - 1) + 1)) ; i++)
+		for (int i =0; i < collide.Length; i++)
 		{
 			var go = collide[i];
 			if (other.name == go.gameObject.name && other.gameObject.tag == "SmartWater")

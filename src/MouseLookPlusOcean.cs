@@ -49,7 +49,7 @@ public class MouseLookPlusOcean : MonoBehaviour
 	public virtual void Update ()
 	{
 		var antFingre = 0;
-		for (int i = 0; i < (Mathf.FloorToInt((Input.touchCount - 1) + 1)); i++)
+		for (int i = 0; i < Input.touchCount; i++)
 		{
 			var touch = Input.touches[i];
 			if (touch.phase != TouchPhase.Ended && touch.phase != TouchPhase.Canceled)
@@ -79,14 +79,14 @@ public class MouseLookPlusOcean : MonoBehaviour
 		{
 			if (Input.GetAxis("Vertical") != 0)
 			{
-				var number3 = Input.GetAxis("Vertical");
-				transform.localPosition += cameraReference.transform.localRotation * new Vector3(0f, 0f, number3 / underwater) * this.SpeedY;
+				var vertical = Input.GetAxis("Vertical");
+				transform.localPosition += cameraReference.transform.localRotation * new Vector3(0f, 0f, vertical / underwater) * this.SpeedY;
 				this.SpeedY += this.StepY;
 			}
 			if (Input.GetAxis("Horizontal") != 0)
 			{
-				var number4 = Input.GetAxis("Horizontal");
-				transform.localPosition += cameraReference.transform.localRotation * new Vector3(number4 / underwater, 0f, 0f) * this.SpeedX;
+				var horizontal = Input.GetAxis("Horizontal");
+				transform.localPosition += cameraReference.transform.localRotation * new Vector3(horizontal / underwater, 0f, 0f) * this.SpeedX;
 				this.SpeedX += this.StepX;
 			}
 			// Lerp clamps t to 1, so once Time.time reaches 1 each frame adds axis × sensitivity.
