@@ -100,14 +100,14 @@ public class AndroidFacebookPlatform : FacebookPlatform
 	{
 		// On error the completion action is not called, so a post waiting on user info stops here,
 		// with the error logged.
-		Facebook.instance.graphRequest("me", HTTPVerb.GET, delegate(string error, object obj)
+		Facebook.instance.graphRequest("me", HTTPVerb.GET, delegate(string error, object result)
 		{
 			if (error != null)
 			{
 				Debug.LogError("Getting the Facebook user failed: " + error);
 				return;
 			}
-			Hashtable tbl = obj as Hashtable;
+			Hashtable tbl = result as Hashtable;
 			// A non-empty userId is what lets the posting methods skip GetUserInfo when they are
 			// called again.
 			userId = tbl["id"].ToString();
@@ -287,15 +287,15 @@ public class AndroidFacebookPlatform : FacebookPlatform
 		// Remove this delegate
 		FacebookManager.dialogCompletedWithUrlEvent -= OnPostToScoreoid;
 		
-		Hashtable h = Utils.GetRequestStringToHashtable(url);
+		Hashtable urlParams = Utils.GetRequestStringToHashtable(url);
 		
-		if (h.ContainsKey("post_id"))
+		if (urlParams.ContainsKey("post_id"))
 		{
 		  	AchievementManager.GrantAchievement(AchievementTypes.AWARD_4);
 			Debug.Log("Posting Scores for User...");
-			int i = Utils.LevelNameToIndex(levelNameToPost);
+			int levelIndex = Utils.LevelNameToIndex(levelNameToPost);
 			// Submits the stored best score for the level, not the score of the last run.
-			ScoreRequester.PostUserScore(userId, i, (int)GlobalVars.GetVariable(levelNameToPost + "HighScore"));
+			ScoreRequester.PostUserScore(userId, levelIndex, (int)GlobalVars.GetVariable(levelNameToPost + "HighScore"));
 		}
 	}
 

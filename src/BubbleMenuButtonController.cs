@@ -15,14 +15,14 @@ public class BubbleMenuButtonController : GameScript
     // Use this for initialization
     void Start()
     {
-        this.buttonComponent = this.gameObject.GetComponent<ToggleButton>() as ToggleButton;
+        this.buttonComponent = this.gameObject.GetComponent<ToggleButton>();
         // A menu that starts closed has each item offset by MAX_DISTANCE. OnRelease then moves the
         // items back by the opposite amount.
         if(!this.buttonComponent.isActive)
         {
             foreach(GameObject ob in this.menuObjects)
             {
-                GUIObject go = ob.GetComponent<GUIObject>() as GUIObject;
+                GUIObject go = ob.GetComponent<GUIObject>();
                 Vector2 goPos = go.Position;
                 goPos.y += BubbleMenuButtonController.MAX_DISTANCE;
                 go.Position = goPos;
@@ -52,7 +52,7 @@ public class BubbleMenuButtonController : GameScript
             float scrollVal = this.animMoveDistance * easeValue;
             foreach(GameObject ob in this.menuObjects)
             {
-                GUIObject go = ob.GetComponent<GUIObject>() as GUIObject;
+                GUIObject go = ob.GetComponent<GUIObject>();
                 Vector2 goPos = go.Position;
                 goPos.y += scrollVal;
                 go.Position = goPos;

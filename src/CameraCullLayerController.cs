@@ -15,7 +15,7 @@ public class CameraCullLayerController : GameScript
 			for (int i = 0; i <= 31; i++)
 			{
 				if(i != 17 && i != LayerMask.NameToLayer("OnlyUnderwater")) //The water
-					mask |= 1 << (i & 31);
+					mask |= 1 << i;
 			}
 			camera.cullingMask = mask;
 		}
@@ -26,7 +26,7 @@ public class CameraCullLayerController : GameScript
 			for (int i = 0; i <= 31; i++)
 			{
 				if(i != 17 && i != LayerMask.NameToLayer("OnlyOverwater")) //The water
-					mask |= 1 << (i & 31);
+					mask |= 1 << i;
 			}
 			camera.cullingMask = mask;
 		}

@@ -49,16 +49,16 @@ public class CollectableAnimSprite : GameScript {
 	private void PlaySprite(int type){
 		// A type whose prefab was not found plays nothing.
 		if(spritePrefabs[type] != null){
-			GameObject o = spriteArrays[type][spriteIndices[type]];
-			o.transform.position = transform.position + spriteOffset;
+			GameObject sprite = spriteArrays[type][spriteIndices[type]];
+			sprite.transform.position = transform.position + spriteOffset;
 
-			o.GetComponent<AnimatedSprite3D>().Play();
+			sprite.GetComponent<AnimatedSprite3D>().Play();
 			
 			//increment to get next index, for next time
 			spriteIndices[type] = (spriteIndices[type]+1)%spriteAmountPerType;
 			
-			if(o.transform.childCount > 0) {
-				ParticleSystem particle = o.transform.GetComponentInChildren<ParticleSystem>();
+			if(sprite.transform.childCount > 0) {
+				ParticleSystem particle = sprite.transform.GetComponentInChildren<ParticleSystem>();
 				if(particle != null){particle.Play();}
 				
 			}
