@@ -1361,13 +1361,11 @@ public class SideScrollPlayerController : GameScript
 	bool affectingBall;
     private void ApplyBallBobbing()
     {
-        // This local velocity holds the ball's rest height above the water, not the player's
-        // velocity.
-        float velocity = water.transform.position.y + ballRestHeight;
+        float ballCenterHeight = water.transform.position.y + ballRestHeight;
         float bobbingTime = ballBobbingStartTime + ballBobbingTime - Time.time;
         if (bobbingTime < 0f)
         {
-            ballBobbingY = velocity;
+            ballBobbingY = ballCenterHeight;
         }
         else
         {
@@ -1378,7 +1376,7 @@ public class SideScrollPlayerController : GameScript
             // the lowest point is rest - 3.
             ballBobbingY = Mathf.Cos(ballBobbingFreq * currBobbingTime) * 
                 (ballBobbingMagnitude * bobbingTimeFactor) + 
-                -ballBobbingMagnitude * bobbingTimeFactor + velocity;
+                -ballBobbingMagnitude * bobbingTimeFactor + ballCenterHeight;
         }
     }
 
