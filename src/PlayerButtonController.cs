@@ -20,12 +20,12 @@ public class PlayerButtonController : GameScript
     
     void Start()
     {
-        this.playerController = this.player.GetComponent<SideScrollPlayerController>() as SideScrollPlayerController;
-        this.playerInput = this.player.GetComponent<SideScrollPlayerInput>() as SideScrollPlayerInput;
+        this.playerController = this.player.GetComponent<SideScrollPlayerController>();
+        this.playerInput = this.player.GetComponent<SideScrollPlayerInput>();
         // Each button gets its own new tween trigger that targets only that button.
-        this.diveButtonTweener = this.diveButton.AddComponent<PlayTweenGUITrigger>() as PlayTweenGUITrigger;
+        this.diveButtonTweener = this.diveButton.AddComponent<PlayTweenGUITrigger>();
         this.diveButtonTweener.targets = new List<GameObject>( new GameObject[]{ this.diveButton } );
-        this.jumpButtonTweener = this.jumpButton.AddComponent<PlayTweenGUITrigger>() as PlayTweenGUITrigger;
+        this.jumpButtonTweener = this.jumpButton.AddComponent<PlayTweenGUITrigger>();
         this.jumpButtonTweener.targets = new List<GameObject>( new GameObject[]{ this.jumpButton } );
     }
 

@@ -16,7 +16,7 @@ public class PlayerTrailManager {
 	}
 
 	protected TrailRenderer trail;
-	protected float startTime;
+	protected float savedTime;
 
 	private PlayerTrailManager () {}
 
@@ -33,7 +33,7 @@ public class PlayerTrailManager {
 	public void Disable () { 
 		if( trail ) {
 			// Zero time hides the trail; a second Disable before enabling would save 0.
-			startTime = trail.time;  
+			savedTime = trail.time;  
 			trail.time = 0; 
 		}
 	}
@@ -41,6 +41,6 @@ public class PlayerTrailManager {
 	public IEnumerator EnableCoroutine () { 
 		// Waits one frame. Trail must be non-null here, unlike in Disable.
 		yield return 0;
-		trail.time = startTime;  
+		trail.time = savedTime;  
 	}
 }

@@ -25,8 +25,8 @@ public class PropertiesFile
 	private void LoadFile( string filename )
 	{
 		// A missing asset leaves this null, and the next line then throws.
-		TextAsset levelDefsAsset = Resources.Load( filename, typeof( TextAsset ) ) as TextAsset ;
-		System.IO.StreamReader reader = new System.IO.StreamReader( new System.IO.MemoryStream( levelDefsAsset.bytes ) ) ;
+		TextAsset asset = Resources.Load( filename, typeof( TextAsset ) ) as TextAsset ;
+		System.IO.StreamReader reader = new System.IO.StreamReader( new System.IO.MemoryStream( asset.bytes ) ) ;
 
 		while ( reader.EndOfStream == false )
 		{

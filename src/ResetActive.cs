@@ -33,12 +33,12 @@ public class ResetActive : GameScript
 		{
 			for ( int i = 0; i < otherObjects.Length; ++i )
 			{
-				GameObject obj = otherObjects[i] ;
+				GameObject otherObject = otherObjects[i] ;
 				if ( affectOtherObjectsChildren )
 				{
-					resetChildren(obj) ;
+					resetChildren(otherObject) ;
 				}
-				obj.active = resetActiveTo ;
+				otherObject.active = resetActiveTo ;
 			}
 		}
 		return true ;
@@ -47,11 +47,11 @@ public class ResetActive : GameScript
 	/// <summary>
 	/// Recurses first, so grandchildren are set before children.
 	/// </summary>
-	private void resetChildren( GameObject obj )
+	private void resetChildren( GameObject parent )
 	{
-		for ( int i = 0; i < obj.transform.GetChildCount(); ++i )
+		for ( int i = 0; i < parent.transform.GetChildCount(); ++i )
 		{
-			GameObject child = obj.transform.GetChild( i ).gameObject ;
+			GameObject child = parent.transform.GetChild( i ).gameObject ;
 			if ( child )
 			{
 				resetChildren( child ) ;

@@ -318,7 +318,7 @@ public class ShowResultsController : GameScript
         {
             // Empty slots in the arrays are skipped.
             if(ob == null) continue;
-            GUIObject pGuiObj = ob.GetComponent<GUIObject>() as GUIObject;
+            GUIObject pGuiObj = ob.GetComponent<GUIObject>();
             pGuiObj.Visible = true;
         }
     }
