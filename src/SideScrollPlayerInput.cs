@@ -32,14 +32,14 @@ public class SideScrollPlayerInput : GameScript
 	private void Start ()
 	{
 		// Needs an object named "MainCamera" in the scene.
-		mainCamera = ( GameObject.Find( "MainCamera" ) as GameObject ).GetComponent<Camera>() ;
+		mainCamera = GameObject.Find( "MainCamera" ).GetComponent<Camera>() ;
 		if ( HUD != null )
 		{
 			ignoreRect = HUD.GetComponentInChildren<HUDIgnoreRect>() ;
 			Debug.Log( "found ignore rect: " + ( ignoreRect != null ) ) ;
 			// Buttons are found by path under the HUD's name. A missing object leaves its field
 			// null, and that button is then ignored.
-			;var diveButtonObject = GameObject.Find( HUD.name + "/PlayerButtons/DiveButton" ) as GameObject ;
+			var diveButtonObject = GameObject.Find( HUD.name + "/PlayerButtons/DiveButton" ) ;
 			if ( diveButtonObject != null )
 			{
 				m_diveButton = diveButtonObject.GetComponent<Button>() ;
@@ -48,7 +48,7 @@ public class SideScrollPlayerInput : GameScript
 					Debug.LogError( diveButtonObject.name + " does not contain a Button component." ) ;
 				}
 			}
-			;var jumpButtonObject = GameObject.Find( HUD.name + "/PlayerButtons/JumpButton" ) as GameObject ;
+			var jumpButtonObject = GameObject.Find( HUD.name + "/PlayerButtons/JumpButton" ) ;
 			if ( jumpButtonObject != null )
 			{
 				m_jumpButton = jumpButtonObject.GetComponent<Button>() ;

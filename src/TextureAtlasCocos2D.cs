@@ -91,8 +91,8 @@ public class TextureAtlasCocos2D : TextureAtlasXML
     static Vector2 GetVector2(XmlNode subTexture, string name){
         XmlNode nameNode = subTexture.SelectSingleNode("key[.='" + name + "']");
         if(nameNode != null){
-            XmlNode rectNode = nameNode.NextSibling;
-            return StringToVector2(rectNode.InnerText);
+            XmlNode vectorNode = nameNode.NextSibling;
+            return StringToVector2(vectorNode.InnerText);
         }
         return Vector2.zero;
     }

@@ -13,9 +13,9 @@ public class ToggleRendererTrigger : TriggerArrayBase
 		// Covers the object's own renderers and those of active children; inactive children are
 		// skipped.
 		Renderer [] renderers = obj.GetComponentsInChildren<Renderer>();
-		foreach(Renderer ll in renderers)
+		foreach(Renderer rend in renderers)
 		{
-			ll.enabled = isRendering;
+			rend.enabled = isRendering;
 		}
 	}
 }

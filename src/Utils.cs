@@ -181,13 +181,13 @@ public class Utils
 	public static int StringToInt(string str) 
 	{
 		// Quick Hack - but it works
-		int num = -1;
+		int value = -1;
 
         // The text "-1" also returns -1, so callers can't tell it apart from a parse failure.
-        if ( int.TryParse(str, out num) ) 
+        if ( int.TryParse(str, out value) ) 
         {
 			// Value is valid, do not substitute.
-			return num;
+			return value;
         }
            
         // Value is invalid, use default.

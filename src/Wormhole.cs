@@ -84,7 +84,7 @@ public class Wormhole : GameScript
 		
 		pathPositions.Reverse();
 			
-		GlobalVars.SetVariable("wormholePath", (Vector3[])pathPositions.ToArray());
+		GlobalVars.SetVariable("wormholePath", pathPositions.ToArray());
 		pathDirty = false;
 	}
 	
@@ -98,7 +98,7 @@ public class Wormhole : GameScript
 			tans.Add(new Vector4(mesh.vertices[i].x, mesh.vertices[i].y, mesh.vertices[i].z, -1));
 		}
 		
-		mesh.tangents = (Vector4[])tans.ToArray();
+		mesh.tangents = tans.ToArray();
 		tansDirty = false;
 	}
 	
@@ -123,7 +123,7 @@ public class Wormhole : GameScript
 			}
 		}
 		
-		mesh.triangles = (int[])triangles.ToArray();
+		mesh.triangles = triangles.ToArray();
 		trisDirty = false;
 	}
 	
@@ -169,11 +169,11 @@ public class Wormhole : GameScript
 		MeshFilter mf = gameObject.GetComponent<MeshFilter>();
 		Mesh mesh = mf.mesh;
 		
-		mesh.vertices = (Vector3[])verts.ToArray();
+		mesh.vertices = verts.ToArray();
 		
 		pathPositions.Reverse();
 			
-		GlobalVars.SetVariable("wormholePath", (Vector3[])pathPositions.ToArray());
+		GlobalVars.SetVariable("wormholePath", pathPositions.ToArray());
 		pathDirty = false;
 		vertsDirty = false;
 	}
@@ -193,7 +193,7 @@ public class Wormhole : GameScript
 		}
 
 
-		mesh.uv = (Vector2[])newUVs.ToArray();
+		mesh.uv = newUVs.ToArray();
 		uvsDirty = false;
 	}
 	
@@ -217,10 +217,10 @@ public class Wormhole : GameScript
 			Time.time >= lastDirectionChange + changeDirectionFrequency)
 		{
 			lastDirectionChange = Time.time;
-			float newTarget = (targetDestPosition.x < 0f) ? UnityEngine.Random.Range(0f, directionRangeX.y) : UnityEngine.Random.Range(directionRangeX.x, 0f);
+			float newTargetX = (targetDestPosition.x < 0f) ? UnityEngine.Random.Range(0f, directionRangeX.y) : UnityEngine.Random.Range(directionRangeX.x, 0f);
 			float newTargetY = (targetDestPosition.y < 0f) ? UnityEngine.Random.Range(0f, directionRangeY.y) : UnityEngine.Random.Range(directionRangeY.x, 0f);
 			float newTargetZ = (targetDestPosition.z < 0f) ? UnityEngine.Random.Range(0f, directionRangeZ.y) : UnityEngine.Random.Range(directionRangeZ.x, 0f);
-			targetDestPosition = new Vector3(newTarget, newTargetY, newTargetZ);
+			targetDestPosition = new Vector3(newTargetX, newTargetY, newTargetZ);
 			directionEaseSpeed = 0.0001f;
 			vertsDirty = true;
 		}
