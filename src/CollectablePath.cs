@@ -164,9 +164,9 @@ public class CollectablePath : GameScript, IComparable {
 		
 		// Fraction of the path between neighbouring points. With amount 5 it is 0.25, giving
 		// points at 0, 0.25, 0.5, 0.75 and 1.
-		float amountMinusOne = (1f / (amount - 1f));
+		float step = (1f / (amount - 1f));
 		for(int i = 0; i < amount; i++){
-			Vector3 pos = iTween.PointOnPath(path.transformedNodes.ToArray(), (i * amountMinusOne));
+			Vector3 pos = iTween.PointOnPath(path.transformedNodes.ToArray(), (i * step));
 			positions[i] = pos;
 		}
 	}
@@ -305,22 +305,22 @@ public class CollectablePath : GameScript, IComparable {
 	private int FindHighestIndex(Vector3[] points){
 		// Heights at or below -10000 never register. If none are found the result is -1, which
 		// matches no slot.
-		float num = -10000f;
+		float highestY = -10000f;
 		int index = -1;
 		for (int i = 0; i < points.Length; i++){
-			if(points[i].y > num){
-				num = points[i].y;
+			if(points[i].y > highestY){
+				highestY = points[i].y;
 				index = i;
 			}
 		}
 		return index;
 	}
 	private int FindLowestIndex(Vector3[] points){
-		float num = 10000f;
+		float lowestY = 10000f;
 		int index = -1;
 		for (int i = 0; i < points.Length; i++){
-			if(points[i].y < num){
-				num = points[i].y;
+			if(points[i].y < lowestY){
+				lowestY = points[i].y;
 				index = i;
 			}
 		}

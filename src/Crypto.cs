@@ -23,20 +23,20 @@ public class Crypto : MonoBehaviour
 			keyArray = Encoding.UTF8.GetBytes(key);
 		}
 		
-		DESCryptoServiceProvider tdes = new DESCryptoServiceProvider();
-		tdes.Key = keyArray;
-		tdes.Mode = CipherMode.ECB;
-		tdes.Padding = PaddingMode.PKCS7;
-		ICryptoTransform cTransform = tdes.CreateEncryptor();
+		DESCryptoServiceProvider des = new DESCryptoServiceProvider();
+		des.Key = keyArray;
+		des.Mode = CipherMode.ECB;
+		des.Padding = PaddingMode.PKCS7;
+		ICryptoTransform cTransform = des.CreateEncryptor();
 		byte[] resultArray = cTransform.TransformFinalBlock(toEncryptArray, 0, toEncryptArray.Length);
-		tdes.Clear();
+		des.Clear();
 		return Convert.ToBase64String(resultArray, 0, resultArray.Length);
 	}
 	
 	public static string Decrypt(string cipherString, string key, bool useHashing)
 	{
 		byte[] keyArray;
-		byte[] toEncryptArray = Convert.FromBase64String(cipherString);
+		byte[] toDecryptArray = Convert.FromBase64String(cipherString);
 		
 		if(useHashing)
 		{
@@ -51,14 +51,14 @@ public class Crypto : MonoBehaviour
 			keyArray = Encoding.UTF8.GetBytes(key);
 		}
 		
-		DESCryptoServiceProvider tdes = new DESCryptoServiceProvider();
-		tdes.Key = keyArray;
-		tdes.Mode = CipherMode.ECB;
-		tdes.Padding = PaddingMode.PKCS7;
+		DESCryptoServiceProvider des = new DESCryptoServiceProvider();
+		des.Key = keyArray;
+		des.Mode = CipherMode.ECB;
+		des.Padding = PaddingMode.PKCS7;
 		
-		ICryptoTransform cTransform = tdes.CreateDecryptor();
-		byte[] resultArray = cTransform.TransformFinalBlock(toEncryptArray, 0, toEncryptArray.Length);
-		tdes.Clear();
+		ICryptoTransform cTransform = des.CreateDecryptor();
+		byte[] resultArray = cTransform.TransformFinalBlock(toDecryptArray, 0, toDecryptArray.Length);
+		des.Clear();
 		return Encoding.UTF8.GetString(resultArray);
 	}
 }

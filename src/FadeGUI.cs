@@ -44,20 +44,20 @@ public class FadeGUI
 		// its last value, and the fade resumes from there.
 		if (this.setStartAlpha)
 		{
-			Color guiColor = this.gui.color;
+			Color color = this.gui.color;
 			switch (this.fadeType)
 			{
 				case FadeGUI.FadeType.FADE_ON:
-					guiColor.a = this.alphaMin;
+					color.a = this.alphaMin;
 					this.percent = 0f;
 					break;
 
 				case FadeGUI.FadeType.FADE_OFF:
-					guiColor.a = this.alphaMax;
+					color.a = this.alphaMax;
 					this.percent = 1f;
 					break;
 			}
-			this.gui.color = guiColor;
+			this.gui.color = color;
 		}
 		// realtimeSinceStartup ignores Time.timeScale, so the fade still advances while the game
 		// is paused.
@@ -71,7 +71,7 @@ public class FadeGUI
 	{
 		if (this.isFading)
 		{
-			Color guiColor = this.gui.color;
+			Color color = this.gui.color;
 			switch (this.fadeType)
 			{
 				case FadeGUI.FadeType.FADE_ON:
@@ -112,8 +112,8 @@ public class FadeGUI
 			}
 			// Maps percent into the alpha range. For example, alphaMin 0.2, alphaMax 1 and percent
 			// 0.5 give 0.6.
-			guiColor.a = this.percent * (this.alphaMax - this.alphaMin) + this.alphaMin;
-			this.gui.color = guiColor;
+			color.a = this.percent * (this.alphaMax - this.alphaMin) + this.alphaMin;
+			this.gui.color = color;
 		}
 	}
 

@@ -25,7 +25,7 @@ public class FlipGUIObject : TweenGUIObject
 	public Button m_button;
 	private bool hasChanged;
 	private bool isInitialized;
-	private Vector2 temp = Vector2.zero;
+	private Vector2 scale = Vector2.zero;
 
 	protected override void Start()
 	{
@@ -101,7 +101,7 @@ public class FlipGUIObject : TweenGUIObject
 		}
 		// Puts the flipped axis at its start value, or takes the current scale as the start. The
 		// other axis keeps its scale.
-		temp = guiObject.Scale;
+		scale = guiObject.Scale;
 		if (m_flipType == FlipType.HORIZONTAL)
 		{
 			if (m_useCurrentValue)
@@ -110,7 +110,7 @@ public class FlipGUIObject : TweenGUIObject
 			}
 			else
 			{
-				temp.x = m_propertyFrom.x;
+				scale.x = m_propertyFrom.x;
 			}
 		}
 		else if (m_flipType == FlipType.VERTICAL)
@@ -121,12 +121,12 @@ public class FlipGUIObject : TweenGUIObject
 			}
 			else
 			{
-				temp.y = m_propertyFrom.y;
+				scale.y = m_propertyFrom.y;
 			}
 		}
-		guiObject.Scale = temp;
+		guiObject.Scale = scale;
 
-		SendMessage("OnAnimStart", Name as object, SendMessageOptions.DontRequireReceiver);
+		SendMessage("OnAnimStart", Name, SendMessageOptions.DontRequireReceiver);
 	}
 
 	private void OnChangeTextures()
@@ -198,35 +198,35 @@ public class FlipGUIObject : TweenGUIObject
 		{
 			return;
 		}
-		temp = guiObject.Scale;
+		scale = guiObject.Scale;
 		if (m_flipType == FlipType.HORIZONTAL)
 		{
 			// The first half shrinks from m_propertyFrom to 0, and the second grows to
 			// m_propertyTo. For example, amount 0.75 gives half of m_propertyTo.
 			if (amount < 0.5f)
 			{
-				temp.x = Mathf.Lerp(m_propertyFrom.x, 0f, amount * 2f);
+				scale.x = Mathf.Lerp(m_propertyFrom.x, 0f, amount * 2f);
 			}
 			else
 			{
 				// This runs on every second-half frame, so repeating the swap has to leave the
 				// same textures.
 				OnChangeTextures();
-				temp.x = Mathf.Lerp(0f, m_propertyTo.x, (amount - 0.5f) * 2f);
+				scale.x = Mathf.Lerp(0f, m_propertyTo.x, (amount - 0.5f) * 2f);
 			}
 		}
 		else if (m_flipType == FlipType.VERTICAL)
 		{
 			if (amount < 0.5f)
 			{
-				temp.y = Mathf.Lerp(m_propertyFrom.y, 0f, amount * 2f);
+				scale.y = Mathf.Lerp(m_propertyFrom.y, 0f, amount * 2f);
 			}
 			else
 			{
 				OnChangeTextures();
-				temp.y = Mathf.Lerp(0f, m_propertyTo.y, (amount - 0.5f) * 2f);
+				scale.y = Mathf.Lerp(0f, m_propertyTo.y, (amount - 0.5f) * 2f);
 			}
 		}
-		guiObject.Scale = temp;
+		guiObject.Scale = scale;
 	}
 }

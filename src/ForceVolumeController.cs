@@ -45,10 +45,9 @@ public class ForceVolumeController : GameScript
 			forceVector = forceVector.normalized * magnitude;
 			axesToAffect = new bool[3] { true, true, true };
 		}
-		ForceVolumeData forceData = new ForceVolumeData(
+		return new ForceVolumeData(
 			id, forceType, forceVector, axesToAffect,
 			capPosition, capPositionMax, capPositionMin);
-		return forceData;
 	}
 	
 	/*

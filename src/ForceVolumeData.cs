@@ -55,7 +55,7 @@ public class ForceVolumeData
 	
 	public override string ToString()
 	{
-		string rep =
+		return
 			"{ Id: " + Id +
 			", ForceType: " + ForceType +
 			", ForceVector: " + ForceVector +
@@ -66,7 +66,5 @@ public class ForceVolumeData
 			"], CapPosition: " + CapPosition +
 			", CapPositionMax: " + CapPositionMax +
 			", CapPositionMin: " + CapPositionMin;
-		
-		return rep;
 	}
 }

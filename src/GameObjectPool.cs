@@ -23,18 +23,18 @@ public class GameObjectPool
     protected int identifier = int.MinValue;
                                                             // unqiue identifier.  the lowest identifier is used in GetObject
                                                             //     GetObject returns the object after reseting the identifer
-    public GameObjectPool(GameObject prefabName)
+    public GameObjectPool(GameObject prefab)
     {
         // The list stays null until Preload or the first Instantiate creates it.
         this.pool = null;
         this.checkedOut = new Dictionary<int, int>();
         this.nextObjectIndex = 0;
         this.identifier = 0;
-        this.prefab = prefabName;
+        this.prefab = prefab;
     }
-    public GameObjectPool(GameObject prefabName, int preloadCount)
+    public GameObjectPool(GameObject prefab, int preloadCount)
     {
-        this.prefab = prefabName;
+        this.prefab = prefab;
         Preload(preloadCount);
 
     }
