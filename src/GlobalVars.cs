@@ -66,8 +66,8 @@ public class GlobalVars
 	/// </summary>
 	public static System.Type GetVariableType( string name )
 	{
-		object obj = GetVariable( name );
-		return obj != null ? obj.GetType() : null;
+		object value = GetVariable( name );
+		return value != null ? value.GetType() : null;
 	}
 	
 	public static bool IsPersistent( string name )

@@ -16,35 +16,35 @@ public class HUDController : GameScript
 		{
 			GlobalVars.SetVariable( "useGUIPlayerInput", false );
 			
-			GameObject obj;
+			GameObject button;
 			
 			// Paths start at this object's name, and a button that is missing is simply skipped.
-			obj = GameObject.Find( this.gameObject.name + "/PlayerButtons/DiveButton" );
+			button = GameObject.Find( this.gameObject.name + "/PlayerButtons/DiveButton" );
 			
-			if( obj != null )
+			if( button != null )
 			{
-				Destroy( obj );
+				Destroy( button );
 			}
 			
-			obj = GameObject.Find( this.gameObject.name + "/PlayerButtons/DiveButton_Down" );
+			button = GameObject.Find( this.gameObject.name + "/PlayerButtons/DiveButton_Down" );
 			
-			if( obj != null )
+			if( button != null )
 			{
-				Destroy( obj );
+				Destroy( button );
 			}
 			
-			obj = GameObject.Find( this.gameObject.name + "/PlayerButtons/JumpButton" );
+			button = GameObject.Find( this.gameObject.name + "/PlayerButtons/JumpButton" );
 			
-			if( obj != null )
+			if( button != null )
 			{
-				Destroy( obj );
+				Destroy( button );
 			}
 			
-			obj = GameObject.Find( this.gameObject.name + "/PlayerButtons/JumpButton_Down" );
+			button = GameObject.Find( this.gameObject.name + "/PlayerButtons/JumpButton_Down" );
 			
-			if( obj != null )
+			if( button != null )
 			{
-				Destroy( obj );
+				Destroy( button );
 			}
 		}
 	}

@@ -49,9 +49,9 @@ public class HomingController : GameScript {
 			
 			// Each frame closes a fraction of the remaining angle, capped at 1 so it never
 			// overshoots. For example, speed 0.5 at 60 fps gives 0.5 × 0.0167 ≈ 0.008 per frame.
-			float dist = Mathf.Min(rotationSpeed * Time.deltaTime, 1.0f);
+			float fraction = Mathf.Min(rotationSpeed * Time.deltaTime, 1.0f);
 			homingObject.transform.rotation = Quaternion.Lerp(
-				homingObject.transform.rotation, rotation, dist);
+				homingObject.transform.rotation, rotation, fraction);
 		}
 		
 		if (stopHomingTimer != null) {

@@ -118,18 +118,18 @@ public class JetStreamBonusObjectGenerator : JetStreamObjectGenerator
 
 				if ( gameObjectType != null )
 				{
-					GameObject gameObject = null;
+					GameObject spawned = null;
 					if ( poolManager.GetPool( gameObjectType ) == null )
-						gameObject = (GameObject) Instantiate( gameObjectType );
+						spawned = (GameObject) Instantiate( gameObjectType );
 					else
-						gameObject = poolManager.Instantiate( gameObjectType );
+						spawned = poolManager.Instantiate( gameObjectType );
 					
-					if ( gameObject == null )
+					if ( spawned == null )
 						Debug.LogWarning( gameObjectType.name + " is null. ConfigureObject will not be called." );
 				
-					if ( gameObject != null ) ConfigureObject( gameObject, i );
+					if ( spawned != null ) ConfigureObject( spawned, i );
 				
-					Collectable collectable = gameObject != null ? gameObject.GetComponent<Collectable>() : null;
+					Collectable collectable = spawned != null ? spawned.GetComponent<Collectable>() : null;
 					// Reset as GameObjectGenerator does, so a reused object can be collected again.
 					if ( collectable != null )
 					{

@@ -89,7 +89,7 @@ public class JetStreamNoiseObjectGenerator : JetStreamObjectGenerator {
 		for (int i=0; i<noisePattern.Length; ++i) {
 			// Samples at i / length × noiseSpeed, scaled by noiseWidth. For example, length 10 and
 			// speed 1 give sample points 0, 0.1 … 0.9.
-			noisePattern[i] = noiseGenerator.Noise((float) i / (float) noisePattern.Length * noiseSpeed) * noiseWidth;
+			noisePattern[i] = noiseGenerator.Noise((float) i / noisePattern.Length * noiseSpeed) * noiseWidth;
 		}
 	}
 	

@@ -82,10 +82,10 @@ public class PathSampler
 		return sampleOutput;
 	}
 	
-	private Vector3 StartSamplePath( int xyz, float min, float max )
+	private Vector3 StartSamplePath( int xyz, float perc, float delta )
 	{
 		iteration = 0;
-		return Sample( xyz, min, max );
+		return Sample( xyz, perc, delta );
 	}
 	
 	private Vector3 Sample( int xyz, float perc, float delta )
